@@ -93,7 +93,7 @@ public class AudioController : MonoBehaviour
         {
             audioSource = PlayerAS;
         }
-        if (audioSource.Equals(BackgroundAS))
+        if (audioSource == BackgroundAS)
         {
             if (IsPlayBackAudio)
             {

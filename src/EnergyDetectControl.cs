@@ -20,8 +20,7 @@ public class EnergyDetectControl : MonoBehaviour
             {
                 EffectAssetManager.DestroyEffect(o, 2f);
             });
-            // Scans every 0.5 seconds starting after 1 second. Because time adds only a frame
-            // delta per call, it may outlast existTime by far.
+            // Scans every 0.5 seconds starting after 1 second; time adds that interval per call.
             InvokeRepeating("DetectEnergy", 1f, 0.5f);
         }
 	}
@@ -54,7 +53,7 @@ public class EnergyDetectControl : MonoBehaviour
                 }
             }
         }
-        time += Time.deltaTime;
+        time += 0.5f;
         if (time > existTime)
         {
             if (effectObj)

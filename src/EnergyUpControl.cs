@@ -16,8 +16,7 @@ public class EnergyUpControl : MonoBehaviour
             {
                 effectObj = o;
             });
-        // Runs every 0.05 seconds. time adds the frame delta, not 0.05, so the real lifetime
-        // depends on frame rate.
+        // Runs every 0.05 seconds; time adds that interval per call.
         InvokeRepeating("OnUpdate", 0f, 0.05f);
     }
 
@@ -41,7 +40,7 @@ public class EnergyUpControl : MonoBehaviour
                 }
             }
         }
-        time += Time.deltaTime;
+        time += 0.05f;
         if (time > existTime)
         {
             if (effectObj)

@@ -300,7 +300,10 @@ public class G_BaseMode : FSMState<GameFlow>
 			// The random obstacle turns into a random item at its own position before being
 			// launched away.
 			ScenceInteractItem randomItem = ScenceInteractObjectManager.Instance.CreateRandomItem(item.gameObject.transform.position);
-			randomItem.gameObject.AddComponent<RandomBlockControl>();
+			if (randomItem != null)
+			{
+				randomItem.gameObject.AddComponent<RandomBlockControl>();
+			}
 			EffectAssetManager.CreateEffect("organ_03_tanhuang_effect", this.pb.transform.position + Vector3.up * 0.1f, delegate(GameObject o)
 			{
 				EffectAssetManager.DestroyEffect(o, 1f);
@@ -361,7 +364,7 @@ public class G_BaseMode : FSMState<GameFlow>
 		}
 		else if (item.InnerData.type == GameCommon.InteractItemType.Task_InBody_Travel)
 		{
-			// Body travel makes the player invincible here and nothing in this method clears it.
+			// Body travel makes the player invincible until the travel path ends.
 			this.invincible = true;
 			GameCommon.IIParam_Move travelParam = item.InnerData.GetParam<GameCommon.IIParam_Move>();
 			if (travelParam != null)
@@ -369,6 +372,7 @@ public class G_BaseMode : FSMState<GameFlow>
 				TransformFlyControl transformFlyControl = this.pb.gameObject.AddComponent<TransformFlyControl>();
 				transformFlyControl.MoveInWorldSpace(travelParam.costTime, Helper.ToWorldPoints(item.transform, Helper.ToUnityVector3List(travelParam.points)), delegate()
 				{
+					this.invincible = false;
 				});
 			}
 			UnityEngine.Object.Destroy(item.gameObject);

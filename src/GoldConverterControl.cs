@@ -20,7 +20,7 @@ public class GoldConverterControl : MonoBehaviour
         {
             effectObj = o;
         });
-        // Checks every 0.05 seconds, and the timer adds the frame delta.
+        // Checks every 0.05 seconds, and the timer adds that interval.
         InvokeRepeating("OnUpdate", 0f, 0.05f);
     }
 
@@ -48,7 +48,7 @@ public class GoldConverterControl : MonoBehaviour
                 }
             }
         }
-        time += Time.deltaTime;
+        time += 0.05f;
         if (time > existTime)
         {
             if (effectObj)

@@ -246,7 +246,7 @@ public class ScenceInteractObjectManager : MonoBehaviour
 
         }
         // 传送道具
-        else if (t == InteractItemType.TransportItem)
+        else if (t == InteractItemType.TransportItem || t == InteractItemType.Task_Count)
         {
             item.gameObject.AddComponent<TransportControl>();
         }

@@ -42,6 +42,14 @@ public class ScenceInteractPlayerReceive : MonoBehaviour
             case InteractItemType.ConvexCoin:
             case InteractItemType.GoldHead:
             case InteractItemType.SmallMagnet:
+            case InteractItemType.Coin_Copper:
+            case InteractItemType.Coin_Silver:
+            case InteractItemType.Coin_Gold:
+            case InteractItemType.Coin_Group_Copper:
+            case InteractItemType.Coin_Group_Silver:
+            case InteractItemType.Coin_Group_Gold:
+            case InteractItemType.Coin_Double_Gold:
+            case InteractItemType.Box:
                 state.OnGetPoint(scenceInteractItem);
                 break;
 
@@ -53,6 +61,14 @@ public class ScenceInteractPlayerReceive : MonoBehaviour
             case InteractItemType.MagnetItem:
             case InteractItemType.EmergencyGeneratorItem:
             case InteractItemType.QTEAttachItem:
+            case InteractItemType.Eat_Magnet:
+            case InteractItemType.Eat_EnergyDetect:
+            case InteractItemType.Eat_Shield_Small:
+            case InteractItemType.Eat_Shield_Big:
+            case InteractItemType.Eat_Speed:
+            case InteractItemType.Eat_Speed_Lump:
+            case InteractItemType.Eat_Coin_XXL:
+            case InteractItemType.Eat_Energy_XXL:
                 state.OnGetItem(scenceInteractItem);
                 break;
 
@@ -67,6 +83,16 @@ public class ScenceInteractPlayerReceive : MonoBehaviour
                 case InteractItemType.FlyMonster:
                 case InteractItemType.BossMeleeMonster:
                 case InteractItemType.BossRangedMonster:
+                case InteractItemType.Task_Level_Up:
+                case InteractItemType.Trap_Flower:
+                case InteractItemType.Monster_NiuHead:
+                case InteractItemType.Monster_Vegatable:
+                case InteractItemType.Monster_MiFeng:
+                case InteractItemType.Trap_Reel_Gun:
+                case InteractItemType.Trap_Reel_Saw:
+                case InteractItemType.Trap_Coastal_Obstacle:
+                case InteractItemType.Trap_Thorn:
+                case InteractItemType.Trap_Random_Obstacle:
                 state.OnMeetTrap(scenceInteractItem);
                 break;
 
@@ -78,6 +104,14 @@ public class ScenceInteractPlayerReceive : MonoBehaviour
                 case InteractItemType.DownTrapArea:
                 case InteractItemType.ObstacleArea:
                 case InteractItemType.SkyArea:
+                case InteractItemType.Parkour_HighJump:
+                case InteractItemType.Task_InBody_Travel:
+                case InteractItemType.Parkour_Wall:
+                case InteractItemType.Parkour_Rope:
+                case InteractItemType.Task_Count:
+                case InteractItemType.Task_Interactive:
+                case InteractItemType.Task_AreaChange:
+                case InteractItemType.Eat_LockCamera:
                 state.OnTriggerSomething(scenceInteractItem);
                 break;
 

@@ -24,15 +24,12 @@ public class ShieldControl : MonoBehaviour
         if (GameFlow.Instance.LocalPlayerObj)
         {
             // 开启无敌保护模式
-            if (ControlType == InteractItemType.PandoraCrate)
-            {
-                (GameFlow.Instance.GetState((long)GameState.GameMode_Endless) as G_EndlessMode).invincible = true;
-                EffectAssetManager.CreateEffect("effect_hudun_all", GameFlow.Instance.LocalPlayerObj.transform,(o)=>
-                    {
-                        effectObj = o;
-                    });
-            }
-            else if (ControlType == InteractItemType.MissileItem)
+            (GameFlow.Instance.GetState((long)GameState.GameMode_Endless) as G_EndlessMode).invincible = true;
+            EffectAssetManager.CreateEffect("effect_hudun_all", GameFlow.Instance.LocalPlayerObj.transform,(o)=>
+                {
+                    effectObj = o;
+                });
+            if (ControlType == InteractItemType.MissileItem)
             {
                 existTime = 6;
             }

@@ -181,7 +181,7 @@ public class UI_Main : UIBase
             {
                 PlayGameTip("UI_Main_Magnet");
             }
-            else if (parma.ToString() == "UI_Main_Sheild")
+            else if (parma.ToString() == "Shield")
             {
                 PlayGameTip("UI_Main_Sheild");
             }
@@ -214,7 +214,7 @@ public class UI_Main : UIBase
             // already invincible.
             if (int.Parse(_ProtectCount.text) > 0)
             {
-                if (((GameFlow.Instance.GetState((long)PlayerStateMachine.State.Main) as G_EndlessMode)).invincible == false)
+                if (((GameFlow.Instance.GetState((long)GameState.GameMode_Endless) as G_EndlessMode)).invincible == false)
                 {
                     ShieldControl powerControl = GameFlow.Instance.LocalPlayerObj.AddComponent<ShieldControl>();
                     powerControl.ControlType = GameCommon.InteractItemType.Shield;
@@ -243,7 +243,7 @@ public class UI_Main : UIBase
                     if (player.CurrentState == 0)
                     {
                         GameFlow.Instance.LocalPlayerStatus = 1;
-                        player.gameObject.AddComponent<RabbitControl>();
+                        player.gameObject.AddComponent<HenshinControl>();
                         _startCoolDown = true;
                         _transformSp.gameObject.SetActive(false);
                         _transformEffect.gameObject.SetActive(false);

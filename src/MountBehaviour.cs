@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class MountBehaviour : MonoBehaviour
+{
+    public int SkillOne;
+    public int SkillTwo;
+}

@@ -1,0 +1,15 @@
+// Stand-in for the TalkingData analytics plug-in: logs the calls, sends nothing.
+using UnityEngine;
+
+public static class TalkingDataGA
+{
+    public static void OnStart(string appId, string channelId)
+    {
+        Debug.Log("TalkingDataGA.OnStart " + appId + " " + channelId);
+    }
+
+    public static void OnEnd()
+    {
+        Debug.Log("TalkingDataGA.OnEnd");
+    }
+}

@@ -1,0 +1,245 @@
+// Stand-in for iTween: MoveTo/MoveBy/RotateBy/ShakeRotation driven per frame, with delay, speed, loops and oncomplete.
+using System.Collections;
+using UnityEngine;
+
+public class iTween : MonoBehaviour
+{
+    public enum EaseType
+    {
+        linear,
+        easeInQuad,
+        easeOutQuad,
+        easeInOutQuad,
+        easeInOutSine,
+    }
+
+    public enum LoopType
+    {
+        none,
+        loop,
+        pingPong,
+    }
+
+    public string type;
+    public string tweenName;
+    public float time = 1f;
+    public float delay;
+    public EaseType easeType;
+    public LoopType loopType;
+
+    private Hashtable args = new Hashtable();
+    private bool running;
+    private bool reverse;
+    private bool isLocal;
+    private float elapsed;
+    private Vector3 from;
+    private Vector3 to;
+    private Vector3 last;
+    private Quaternion startRotation;
+
+    public static Hashtable Hash(params object[] args)
+    {
+        Hashtable hash = new Hashtable();
+        for (int i = 0; i + 1 < args.Length; i += 2)
+        {
+            hash[args[i]] = args[i + 1];
+        }
+        return hash;
+    }
+
+    public static void MoveTo(GameObject target, Hashtable args)
+    {
+        Launch(target, args, "move");
+    }
+
+    public static void MoveBy(GameObject target, Hashtable args)
+    {
+        Launch(target, args, "moveby");
+    }
+
+    public static void RotateBy(GameObject target, Hashtable args)
+    {
+        Launch(target, args, "rotate");
+    }
+
+    public static void ShakeRotation(GameObject target, Hashtable args)
+    {
+        Launch(target, args, "shake");
+    }
+
+    public static void Stop(GameObject target)
+    {
+        foreach (iTween tween in target.GetComponents<iTween>())
+        {
+            tween.enabled = false;
+            Destroy(tween);
+        }
+    }
+
+    public static void DrawPath(Vector3[] path, Color color)
+    {
+    }
+
+    private static void Launch(GameObject target, Hashtable args, string type)
+    {
+        iTween tween = target.AddComponent<iTween>();
+        tween.type = type;
+        foreach (DictionaryEntry e in args)
+        {
+            tween.args[e.Key.ToString().ToLower()] = e.Value;
+        }
+        tween.time = tween.Float("time", 1f);
+        tween.delay = tween.Float("delay", 0f);
+        tween.easeType = (EaseType)tween.Enum(typeof(EaseType), "easetype");
+        tween.loopType = (LoopType)tween.Enum(typeof(LoopType), "looptype");
+        tween.isLocal = tween.args["islocal"] is bool && (bool)tween.args["islocal"];
+        tween.tweenName = tween.args["name"] as string;
+    }
+
+    private float Float(string key, float fallback)
+    {
+        return args.Contains(key) ? System.Convert.ToSingle(args[key]) : fallback;
+    }
+
+    private int Enum(System.Type enumType, string key)
+    {
+        object v = args[key];
+        if (v is string)
+        {
+            v = System.Enum.Parse(enumType, (string)v, true);
+        }
+        return v == null ? 0 : System.Convert.ToInt32(v);
+    }
+
+    private Vector3 Axes(Vector3 v)
+    {
+        return new Vector3(Float("x", v.x), Float("y", v.y), Float("z", v.z));
+    }
+
+    private void Begin()
+    {
+        running = true;
+        startRotation = transform.localRotation;
+        object p = args.Contains("amount") ? args["amount"] : Axes(Vector3.zero);
+        from = Vector3.zero;
+        to = type == "rotate" ? (Vector3)p * 360f : (Vector3)p;
+        if (type == "move")
+        {
+            from = isLocal ? transform.localPosition : transform.position;
+            p = args["position"];
+            to = p is Transform ? ((Transform)p).position : p is Vector3 ? (Vector3)p : Axes(from);
+        }
+        if (args.Contains("speed"))
+        {
+            time = Vector3.Distance(from, to) / Float("speed", 1f);
+        }
+    }
+
+    void Update()
+    {
+        if (delay > 0f)
+        {
+            delay -= Time.deltaTime;
+            return;
+        }
+        if (!running)
+        {
+            Begin();
+        }
+        elapsed += Time.deltaTime;
+        float p = time > 0f ? Mathf.Clamp01(elapsed / time) : 1f;
+        Apply(reverse ? 1f - p : p, p);
+        if (p < 1f)
+        {
+            return;
+        }
+        elapsed = 0f;
+        if (loopType == LoopType.pingPong)
+        {
+            reverse = !reverse;
+        }
+        else if (loopType == LoopType.loop)
+        {
+            Apply(0f, 0f);
+        }
+        else
+        {
+            enabled = false;
+            Destroy(this);
+            Complete();
+        }
+    }
+
+    private void Apply(float p, float progress)
+    {
+        Vector3 v = Vector3.Lerp(from, to, Ease(p));
+        if (type == "move")
+        {
+            if (isLocal)
+            {
+                transform.localPosition = v;
+            }
+            else
+            {
+                transform.position = v;
+            }
+        }
+        else if (type == "shake")
+        {
+            float k = 1f - progress;
+            transform.localRotation = startRotation * Quaternion.Euler(Random.Range(-to.x, to.x) * k, Random.Range(-to.y, to.y) * k, Random.Range(-to.z, to.z) * k);
+        }
+        else
+        {
+            Vector3 d = v - last;
+            last = v;
+            if (type == "moveby")
+            {
+                transform.position += transform.rotation * d;
+            }
+            else
+            {
+                transform.localRotation = transform.localRotation * Quaternion.Euler(d);
+            }
+        }
+    }
+
+    private float Ease(float t)
+    {
+        switch (easeType)
+        {
+            case EaseType.easeInQuad:
+                return t * t;
+            case EaseType.easeOutQuad:
+                return t * (2f - t);
+            case EaseType.easeInOutQuad:
+                return t < 0.5f ? 2f * t * t : -1f + (4f - 2f * t) * t;
+            case EaseType.easeInOutSine:
+                return 0.5f - 0.5f * Mathf.Cos(t * Mathf.PI);
+            default:
+                return t;
+        }
+    }
+
+    private void Complete()
+    {
+        string method = args["oncomplete"] as string;
+        if (method == null)
+        {
+            return;
+        }
+        GameObject target = args["oncompletetarget"] as GameObject;
+        if (target == null)
+        {
+            target = gameObject;
+        }
+        if (args.Contains("oncompleteparams"))
+        {
+            target.SendMessage(method, args["oncompleteparams"]);
+        }
+        else
+        {
+            target.SendMessage(method);
+        }
+    }
+}
