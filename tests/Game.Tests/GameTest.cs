@@ -65,6 +65,8 @@ public abstract class GameTest : IDisposable
         SaveDataManager.setRoleLevel(1, 1);
         SaveDataManager.Guide_TouchFinish = -1;
         UIManager.Instance.ShowUI("UI_Menu");
+        TaskAssetManager.Instance.TakeMainTask();
+        TaskAssetManager.Instance.TakeDailyTask();
         GameFlow.Instance.SetState(StateID.G_WaitState);
     }
 
