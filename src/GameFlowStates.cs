@@ -28,8 +28,6 @@ public class G_RunReadyState : FSMState<GameFlow>
         endless.Reset();
         endless.invincible = false;
         GameObject go = owner.CreateLocalPlayer(RoleAssetmanager.Instance.GetRoleData(SaveDataManager.CurrentRoleID));
-        go.AddComponent<AudioListener>();
-        go.AddComponent<AudioSource>();
         AudioController.Instance.SetAudioSource(go);
         int petID = SaveDataManager.getPetIDInPos(SaveDataManager.CurrentChoseButton);
         if (petID != 0)

@@ -106,7 +106,9 @@ namespace GameCommon
         Revive,
         Voice,
         Btn,
-        Role_Change
+        Role_Change,
+        UI_Click,
+        Background
     }
 
     public class SceneData
