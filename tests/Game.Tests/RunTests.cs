@@ -32,6 +32,27 @@ public class RunTests : GameTest
         Assert.Contains(items, i => i.worldPos.z > player.transform.position.z && i.GetComponent<Collider>() != null);
         Assert.DoesNotContain(items, i => i.worldPos.z < player.transform.position.z - 15);
         Assert.DoesNotContain(items, i => i.worldPos.z > player.transform.position.z + ScenceInteractObjectManager.forwardMax + 1 && i.GetComponent<Collider>() != null);
+        Assert.Equal(0, EngineHost.ErrorCount);
+    }
+
+    [Fact]
+    public void StartBoostsSprintWhenChosenAndMagnetizeTheWholeRun()
+    {
+        SaveDataManager.StartAddSpeedProCount = 1;
+        SaveDataManager.MagentProoCount = 1;
+        StartRun();
+        Assert.True(UIManager.Instance.IsShowing("UI_ActionPro"));
+        Assert.Equal(0, SaveDataManager.MagentProoCount);
+        Assert.True(Player.GetComponent<MagnetControl>().globalGame);
+
+        EngineHost.Click("UI_ActionPro_Use");
+        Run(0.5f);
+        Assert.NotNull(Player.GetComponent<StartSprintControl>());
+        Assert.Equal(0, SaveDataManager.StartAddSpeedProCount);
+        Assert.True(Endless.invincible);
+        Run(6f);
+        Assert.Null(Player.GetComponent<StartSprintControl>());
+        Assert.NotNull(Player.GetComponent<MagnetControl>());
     }
 
     [Fact]
