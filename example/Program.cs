@@ -10,7 +10,7 @@ public static class Scene
 {
     public const float FrameTime = 1f / 30f;
 
-    // The objects the game's scene holds (DESIGN §5); Awake runs for all of them here, Start on the first frame.
+    // The objects the game's scene holds; Awake runs for all of them here, Start on the first frame.
     public static void Build()
     {
         new GameObject("UI Root").AddComponent<UIManager>();

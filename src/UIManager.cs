@@ -63,7 +63,7 @@ public class UIManager : MonoBehaviour
         return screens.TryGetValue(uiName, out ui) && ui != null && ui.IsShowing;
     }
 
-    // DESIGN §6: an object[] of one element reaches the handlers as that element.
+    // An object[] of one element reaches the handlers as that element.
     public static void UIEventNotify(UIEventType eventType, object param)
     {
         List<UIEventHandler> list;

@@ -12,16 +12,21 @@ public class UI_TipFrame : UIBase
     // without one they close the frame.
     public static void ShowTip(string title, string content, Action<bool> onResult)
     {
-        UI_TipFrame ui = (UI_TipFrame)UIManager.Instance.GetUI("UI_TipFrame");
+        Show("UI_TipFrame", title, content, onResult);
+    }
+
+    protected static void Show(string screen, string title, string content, Action<bool> onResult)
+    {
+        UI_TipFrame ui = (UI_TipFrame)UIManager.Instance.GetUI(screen);
         ui.titleLabel.text = title;
         ui.contentLabel.text = content;
         ui.onResult = onResult;
-        UIManager.Instance.ShowUI("UI_TipFrame");
+        UIManager.Instance.ShowUI(screen);
     }
 
     public override void OnClickEventEntry(GameObject clickedObj)
     {
-        if (clickedObj.name == "UI_TipFrame_OK" || clickedObj.name == "UI_TipFrame_Cancel")
+        if (clickedObj.name == "UI_TipFrame_OK" || clickedObj.name == "UI_TipFrame_Cancel" || clickedObj.name == "UI_TipFrame_Alone_OK")
         {
             if (onResult == null)
             {
@@ -29,7 +34,7 @@ public class UI_TipFrame : UIBase
             }
             else
             {
-                onResult(clickedObj.name == "UI_TipFrame_OK");
+                onResult(clickedObj.name != "UI_TipFrame_Cancel");
             }
         }
     }

@@ -18,7 +18,7 @@ public class PurchaseTests : GameTest
 
     private string TipText
     {
-        get { return UnityEngine.Object.FindObjectOfType<UI_TipFrame>().contentLabel.text; }
+        get { return UnityEngine.GameObject.Find("UI_TipFrame").GetComponent<UI_TipFrame>().contentLabel.text; }
     }
 
     [Fact]

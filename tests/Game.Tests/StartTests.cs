@@ -67,7 +67,7 @@ public class StartTests : GameTest
         EngineHost.PressKey(KeyCode.Escape);
         Run(0.2f);
         Assert.True(UIManager.Instance.IsShowing("UI_TipFrame"));
-        Assert.Equal("是否退出游戏?", Object.FindObjectOfType<UI_TipFrame>().contentLabel.text);
+        Assert.Equal("是否退出游戏?", GameObject.Find("UI_TipFrame").GetComponent<UI_TipFrame>().contentLabel.text);
 
         EngineHost.Click("UI_TipFrame_Cancel");
         Run(0.2f);
