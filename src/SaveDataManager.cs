@@ -55,8 +55,6 @@ public static class SaveDataManager
     // The pet chosen in slot pos; 0 = none.
     public static int getPetIDInPos(int pos) { return Get("PetInPos_" + pos); }
 
-    public static void setPetIDInPos(int pos, int petID) { Set("PetInPos_" + pos, petID); }
-
     public static float GetRoleIDInterval(int roleID)
     {
         RoleData role = DataFileManager.Instance.GetData<RoleData>("Role").Find(r => r.ID == roleID);

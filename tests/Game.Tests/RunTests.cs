@@ -89,7 +89,7 @@ public class RunTests : GameTest
     [Fact]
     public void GhostPetTurnsTheFirstDeathIntoAGhostThatEndsTheRun()
     {
-        SaveDataManager.setPetIDInPos(SaveDataManager.CurrentChoseButton, 1);
+        PlayerPrefs.SetInt("PetInPos_0", 1);
         StartRun();
         Assert.Equal(1, Player.FollowPets[0].SkillType);
         GameObject first = GameFlow.Instance.LocalPlayerObj;
