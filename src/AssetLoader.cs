@@ -46,13 +46,4 @@ public class AssetLoader
     {
         return (GameObject)Object.Instantiate(Resources.Load<GameObject>(path + name));
     }
-
-    public static void SetLayer(GameObject go, int layer)
-    {
-        go.layer = layer;
-        for (int i = 0; i < go.transform.childCount; i++)
-        {
-            SetLayer(go.transform.GetChild(i).gameObject, layer);
-        }
-    }
 }

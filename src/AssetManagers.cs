@@ -73,7 +73,7 @@ public class PlayerAssetManager
     public static GameObject CreatePlayer(string name, int layer)
     {
         GameObject go = AssetLoader.Create("Prefabs/Roles/", name);
-        AssetLoader.SetLayer(go, layer);
+        NGUITools.SetLayer(go, layer);
         return go;
     }
 }
@@ -83,7 +83,7 @@ public class PetAssetManager
     public static GameObject CreatPet(string name, int layer)
     {
         GameObject go = AssetLoader.Create("Prefabs/Pets/", name);
-        AssetLoader.SetLayer(go, layer);
+        NGUITools.SetLayer(go, layer);
         return go;
     }
 }
@@ -97,7 +97,7 @@ public class MountAssetManager
     public static GameObject CreateMount(string model, int layer)
     {
         GameObject go = AssetLoader.Create("Prefabs/Mounts/", model);
-        AssetLoader.SetLayer(go, layer);
+        NGUITools.SetLayer(go, layer);
         return go;
     }
 

@@ -82,24 +82,8 @@ public static class Helper
 
     public static T GetComponentInChildren<T>(GameObject go, bool includeInactive) where T : Component
     {
-        if (!includeInactive && !go.activeSelf)
-        {
-            return null;
-        }
-        T c = go.GetComponent<T>();
-        if (c != null)
-        {
-            return c;
-        }
-        for (int i = 0; i < go.transform.childCount; i++)
-        {
-            c = GetComponentInChildren<T>(go.transform.GetChild(i).gameObject, includeInactive);
-            if (c != null)
-            {
-                return c;
-            }
-        }
-        return null;
+        T[] all = go.GetComponentsInChildren<T>(includeInactive);
+        return all.Length > 0 ? all[0] : null;
     }
 
     public static Transform FindChildByName(Transform root, string name)

@@ -103,10 +103,6 @@ public class UIManager : MonoBehaviour
 
     public static void SetLayerRecursively(GameObject go, int layer)
     {
-        go.layer = layer;
-        foreach (Transform child in go.transform)
-        {
-            SetLayerRecursively(child.gameObject, layer);
-        }
+        NGUITools.SetLayer(go, layer);
     }
 }
