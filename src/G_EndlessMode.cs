@@ -14,7 +14,7 @@ public class G_EndlessMode : G_BaseMode
 
     private bool checking;
 
-    private float lastOverrun;
+    public float lastOverrun;
 
     public static int StartIndex = 0;
 

@@ -88,7 +88,6 @@ public class G_WaitState : FSMState<GameFlow>
 public class G_GuideMode : G_BaseMode
 {
     private float sectionEnd;
-    private float enterZ;
 
     public G_GuideMode(long id) : base(id)
     {
@@ -98,7 +97,6 @@ public class G_GuideMode : G_BaseMode
     {
         base.Enter(owner);
         pb = owner.LocalPlayerObj.GetComponent<PlayerBehaviour>();
-        enterZ = pb.transform.position.z;
         SceneData first = DataFileManager.Instance.GetData<SceneData>("SceneList").Find(s => s.ID == 0);
         sectionEnd = first != null ? first.Length : 0f;
     }
@@ -113,10 +111,10 @@ public class G_GuideMode : G_BaseMode
         pb = player.GetComponent<PlayerBehaviour>();
         if (player.transform.position.z > sectionEnd)
         {
-            // The endless mode resumes where the player is; its loaded length is moved back by the
-            // stretch run here so its next section still loads in time.
+            // The endless mode resumes where the player is, with the overrun it counted while the
+            // guide ran.
             G_EndlessMode endless = owner.GetState(StateID.G_Endless) as G_EndlessMode;
-            endless.totalDistance -= player.transform.position.z - enterZ;
+            endless.lastOverrun = endless.overrunDistance;
             endless.StartPosition = player.transform.position;
             SaveDataManager.GuideProgress = 0;
             owner.SetState(StateID.G_Endless);

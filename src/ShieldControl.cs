@@ -45,7 +45,11 @@ public class ShieldControl : MonoBehaviour
             {
                 Destroy(effectObj);
             }
-            (GameFlow.Instance.GetState((long)GameState.GameMode_Endless) as G_EndlessMode).invincible = false;
+            // Another shield still on the player keeps the protection until it ends too.
+            if (GetComponents<ShieldControl>().Length == 1)
+            {
+                (GameFlow.Instance.GetState((long)GameState.GameMode_Endless) as G_EndlessMode).invincible = false;
+            }
             Destroy(this);
         }
     }

@@ -38,9 +38,14 @@ public class UIManager : MonoBehaviour
         return ui;
     }
 
+    // A screen that is already showing is left as it is.
     public void ShowUI(string uiName, bool flag = false)
     {
         UIBase ui = GetUI(uiName);
+        if (ui.IsShowing)
+        {
+            return;
+        }
         Debug.Log("ShowUI " + uiName);
         ui.gameObject.SetActive(true);
         ui.ShowEntry();

@@ -144,9 +144,11 @@ public class UI_Main : UIBase
         }
         else if (eventType == UIEventType.StartCDProgress)
         {
-            // Ticks once per second starting now; OnCoolDown changes nothing unless _startCoolDown
-            // is set.
-            InvokeRepeating("OnCoolDown", 0, 1);
+            // Resumes the once-a-second tick only while a cooldown runs; a skill tap starts its own.
+            if (_startCoolDown)
+            {
+                InvokeRepeating("OnCoolDown", 0, 1);
+            }
         }
         else if (eventType == UIEventType.DisableMainSkill)
         {

@@ -53,8 +53,24 @@ public class BossAndGuideTests : GameTest
     }
 
     [Fact]
+    public void SkillCooldownGoesOnAfterTheBossStage()
+    {
+        SaveDataManager.setRoleLevel(101, 1);
+        SaveDataManager.CurrentRoleID = 101;
+        EnterBoss();
+        EngineHost.Click("Transform");
+        RunUntil(() => GameFlow.Instance.CurrentState == StateID.G_Endless, 6f, "the missile skill kills the boss");
+        UI_Main hud = Object.FindObjectOfType<UI_Main>();
+        Assert.True(hud._transformLabel.gameObject.activeSelf);
+        int left = int.Parse(hud._transformLabel.text);
+        Run(2f);
+        Assert.Equal(left - 2, int.Parse(hud._transformLabel.text));
+    }
+
+    [Fact]
     public void GuidedRunPassesSectionZeroAndEndsTheGuide()
     {
+        SaveDataManager.MagentProoCount = 2;
         StartBehindCheck();
         SaveDataManager.Guide_TouchFinish = 1;
         SaveDataManager.GuideProgress = 1;
@@ -65,6 +81,8 @@ public class BossAndGuideTests : GameTest
 
         RunUntil(() => GameFlow.Instance.CurrentState == StateID.G_Endless, 20f, "the guide ends");
         Assert.Equal(0, SaveDataManager.GuideProgress);
+        Assert.Equal(1, SaveDataManager.MagentProoCount);
+        Assert.True(GameFlow.Instance.OneTurnData.meters > 0);
         Assert.Equal(1, SaveDataManager.KeyMoveFinish);
         Assert.True(UIManager.Instance.IsShowing("UI_Main"));
         float z = Player.transform.position.z;

@@ -76,6 +76,22 @@ public class ContactTests : GameTest
     }
 
     [Fact]
+    public void OverlappingShieldsProtectUntilTheLastEnds()
+    {
+        Place(InteractItemType.Eat_Shield_Big, 1f);
+        Run(3f);
+        Place(InteractItemType.Eat_Shield_Small, 1f);
+        Run(2.5f);
+        Assert.Single(Player.GetComponents<ShieldControl>());
+        Assert.True(Endless.invincible);
+        GameObject player = GameFlow.Instance.LocalPlayerObj;
+        Place(InteractItemType.Trap_Thorn, 3f);
+        Run(1f);
+        Assert.Same(player, GameFlow.Instance.LocalPlayerObj);
+        Assert.Equal(0, SaveDataManager.RelayRoleID);
+    }
+
+    [Fact]
     public void RandomObstacleNeverThrows()
     {
         G_BaseMode mode = Endless;

@@ -65,7 +65,7 @@ public class HudTests : GameTest
     }
 
     [Fact]
-    public void PauseStopsTimeUntilResumed()
+    public void PauseStopsTimeUntilResumedThenTheSkillCooldownCountsOncePerSecond()
     {
         StartRun();
         EngineHost.Click("PauseButton");
@@ -76,6 +76,10 @@ public class HudTests : GameTest
         Run(0.2f);
         Assert.False(UIManager.Instance.IsShowing("UI_PauseMenu"));
         Assert.Equal(1f, Time.timeScale);
+
+        EngineHost.Click("Transform");
+        Run(2.5f);
+        Assert.Equal((SaveDataManager.GetRoleIDInterval(1) - 2).ToString(), Hud._transformLabel.text);
     }
 
     [Fact]
