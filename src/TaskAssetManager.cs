@@ -46,7 +46,7 @@ public class TaskAssetManager
 
     public void TalkingDataInfo()
     {
-        foreach (TaskData t in taken)
+        foreach (TaskData t in Tasks)
         {
             JavaCommunication.Instance.OnTDEvent("任务", t.Kind + t.ID, GetProgress(t.ID) >= t.Amount ? "完成" : "未完成");
         }

@@ -61,6 +61,8 @@ public class UI_Gift : UIBase
             case "Fit":
                 SaveDataManager.setRoleLevel(2, RoleAssetmanager.Instance.GetLevelUpper(2));
                 SaveDataManager.setRoleLevel(1, RoleAssetmanager.Instance.GetLevelUpper(1));
+                SaveDataManager.setRoleLevel(101, 1);
+                SaveDataManager.Gift_Fit_Status = 1;
                 UIManager.UIEventNotify(UIEventType.FitBuyFirstTime, true);
                 break;
             case "Super":
@@ -69,7 +71,7 @@ public class UI_Gift : UIBase
                 UIManager.UIEventNotify(UIEventType.UpdataCoinData, true);
                 break;
             case "BBTUpLevel":
-                SaveDataManager.setRoleLevel(1, SaveDataManager.getRoleLevel(1) + 1);
+                SaveDataManager.setRoleLevel(1, RoleAssetmanager.Instance.GetLevelUpper(1));
                 UIManager.UIEventNotify(UIEventType.BBTUpLevel, true);
                 break;
             case "ZZGBuy":
@@ -77,7 +79,7 @@ public class UI_Gift : UIBase
                 UIManager.UIEventNotify(UIEventType.ZZGBuy, true);
                 break;
             case "ZZGUpLevel":
-                SaveDataManager.setRoleLevel(2, SaveDataManager.getRoleLevel(2) + 1);
+                SaveDataManager.setRoleLevel(2, RoleAssetmanager.Instance.GetLevelUpper(2));
                 UIManager.UIEventNotify(UIEventType.ZZGUpLevel, true);
                 break;
         }

@@ -74,6 +74,26 @@ public class FitTests : GameTest
     }
 
     [Fact]
+    public void BoughtLevelUpOffersBringTheRolesToTheirCaps()
+    {
+        OpenFit();
+        Run(8.5f);
+        EngineHost.Click("UI_Gift_Close");
+        SetLevels(1, 1);
+        EngineHost.Click("UI_SelRole_Fit");
+        JavaCommunication.SetNextPurchaseResult(0);
+        EngineHost.Click("UI_Gift_Buy");
+        Assert.Equal(10, SaveDataManager.getRoleLevel(1));
+
+        EngineHost.Click("UI_SelRole_Fit");
+        Assert.Equal("ZZGUpLevel", GiftShown);
+        JavaCommunication.SetNextPurchaseResult(0);
+        EngineHost.Click("UI_Gift_Buy");
+        Assert.Equal(10, SaveDataManager.getRoleLevel(2));
+        Assert.Null(GiftShown);
+    }
+
+    [Fact]
     public void MergeGivesRole101ThatUseSelects()
     {
         OpenFit();

@@ -140,6 +140,7 @@ public class LoginTests : GameTest
         Assert.Equal(0, SaveDataManager.IsRecReward);
         Assert.True(UIManager.Instance.IsShowing("UI_DailyLogIn"));
         Assert.True(Logged("TD event: 任务 / Daily101 / 未完成"));
+        Assert.True(Logged("TD event: 任务 / Main2 / 未完成"));
 
         UIManager.Instance.CloseUI("UI_DailyLogIn");
         GameFlow.Instance.GetLogDate();
@@ -174,5 +175,23 @@ public class LoginTests : GameTest
         Assert.Equal(1, SaveDataManager.Gift_Super_Status);
         Assert.True(SaveDataManager.DiamondCount > diamonds);
         Assert.True(Logged("超级礼包购买次数"));
+    }
+
+    [Fact]
+    public void FitBundleBoughtAtLoginGivesTheMergedRole()
+    {
+        SaveDataManager.LastLoginDate = Today;
+        SaveDataManager.IsRecReward = 1;
+        SaveDataManager.Gift_SuperValue_Status = 1;
+        SaveDataManager.Gift_Super_Status = 1;
+        GameFlow.Instance.GetLogDate();
+        Assert.Equal("Fit", GiftShown);
+        JavaCommunication.SetNextPurchaseResult(0);
+        EngineHost.Click("UI_Gift_Buy");
+        Run(0.1f);
+        Assert.Equal(1, SaveDataManager.getRoleLevel(101));
+        Assert.Equal(1, SaveDataManager.Gift_Fit_Status);
+        GameFlow.Instance.GetLogDate();
+        Assert.Null(GiftShown);
     }
 }
