@@ -106,9 +106,7 @@ namespace GameCommon
         Revive,
         Voice,
         Btn,
-        Role_Change,
-        UI_Click,
-        Background
+        Role_Change
     }
 
     public class SceneData

@@ -10,31 +10,19 @@ public class AudioTests : GameTest
     }
 
     [Fact]
-    public void SoundsGoToTheirSourcesWithTheRoleClip()
+    public void GameSoundsGoToThePlayerSourceWithTheRoleClip()
     {
         StartRun();
-        AudioSource ui = GameObject.Find("2DUICamera").GetComponent<AudioSource>();
-        AudioSource background = GameObject.Find("GameFlow").GetComponent<AudioSource>();
         AudioSource player = Audio.PlayerAS;
         Assert.Same(Player.gameObject, player.gameObject);
         Assert.Contains("sfx_soundid_run", player.PlayedClips);
 
-        Audio.Play(SoundID.UI_Click);
-        Audio.Play(SoundID.Background, true);
-        Audio.Play(SoundID.Background, true);
-        Audio.Play(SoundID.Voice, 2);
-        Assert.Equal(new[] { "sfx_ui_click" }, ui.PlayedClips);
-        Assert.Equal(new[] { "bgm_menu" }, background.PlayedClips);
-        Assert.True(background.isPlaying && background.loop);
-        Assert.Contains("voice_2", player.PlayedClips);
-        Assert.True(Audio.AudioIsPlay());
+        EngineHost.Click("Transform");
+        Assert.Contains("voice_1", player.PlayedClips);
 
         Place(InteractItemType.Coin_Gold, 3f);
         Run(1f);
         Assert.Contains("sfx_coin_gold", player.PlayedClips);
-
-        Audio.Stop(true);
-        Assert.False(Audio.AudioIsPlay());
     }
 
     [Fact]
@@ -46,9 +34,7 @@ public class AudioTests : GameTest
         Assert.True(Audio.audio.mute);
         int played = Audio.PlayerAS.PlayedClips.Count;
         Audio.Play(SoundID.Coin_Gold);
-        Audio.Play(SoundID.Background, true);
         Assert.Equal(played, Audio.PlayerAS.PlayedClips.Count);
-        Assert.Empty(Audio.BackgroundAS.PlayedClips);
     }
 
     [Fact]

@@ -49,13 +49,22 @@ public class StartTests : GameTest
     }
 
     [Fact]
-    public void SecondStartSkipsTheCartoon()
+    public void SecondStartSkipsTheCartoonAndSoundOffSilencesTheLoadingScreen()
     {
         SaveDataManager.IsFirstGame = 1;
-        Scene.Build();
-        Run(2f);
-        Assert.False(UIManager.Instance.IsShowing("UI_Cartoon"));
-        Assert.True(UIManager.Instance.IsShowing("UI_LoadingStart"));
+        JavaCommunication.SoundEnable = 0;
+        try
+        {
+            Scene.Build();
+            Run(2f);
+            Assert.False(UIManager.Instance.IsShowing("UI_Cartoon"));
+            Assert.True(UIManager.Instance.IsShowing("UI_LoadingStart"));
+            Assert.False(Object.FindObjectOfType<UI_LoadingStart>().GetComponent<AudioListener>().enabled);
+        }
+        finally
+        {
+            JavaCommunication.SoundEnable = 1;
+        }
     }
 
     [Fact]
