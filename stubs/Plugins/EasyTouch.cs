@@ -4,7 +4,6 @@ using UnityEngine;
 public class Gesture
 {
     public int fingerIndex;
-    public Vector2 position;
 }
 
 public class EasyTouch : MonoBehaviour
@@ -13,11 +12,11 @@ public class EasyTouch : MonoBehaviour
 
     public static event TouchDownHandler On_TouchDown;
 
-    public static void FireTouchDown(Vector2 position = default(Vector2))
+    public static void FireTouchDown()
     {
         if (On_TouchDown != null)
         {
-            On_TouchDown(new Gesture { position = position });
+            On_TouchDown(new Gesture());
         }
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for Unity's physics on axis-aligned world boxes: colliders, CharacterController, Rigidbody state, Raycast, OverlapSphere and trigger contacts, written for this project's callers.
+// Stand-in for Unity's physics on axis-aligned world boxes: colliders, CharacterController, Raycast, OverlapSphere and trigger contacts, written for this project's callers.
 using System;
 using System.Collections.Generic;
 
@@ -9,7 +9,6 @@ public class Collider : Component
     public bool enabled { get; set; } = true;
     public bool isTrigger { get; set; }
     public virtual Bounds bounds => new Bounds(transform.position, Abs(transform.lossyScale));
-    public Rigidbody attachedRigidbody => GetComponent<Rigidbody>();
     internal static Vector3 Abs(Vector3 v) => new Vector3(Math.Abs(v.x), Math.Abs(v.y), Math.Abs(v.z));
 }
 
@@ -42,8 +41,6 @@ public sealed class MeshCollider : Collider
 public enum CollisionFlags
 {
     None = 0,
-    Sides = 1,
-    Above = 2,
     Below = 4
 }
 
@@ -52,11 +49,9 @@ public sealed class CharacterController : Collider
     public Vector3 center { get; set; }
     public float radius { get; set; } = 0.5f;
     public float height { get; set; } = 2f;
-    public float slopeLimit { get; set; } = 45f;
     public float stepOffset { get; set; } = 0.3f;
     public float skinWidth { get; set; } = 0.08f;
     public bool isGrounded { get; private set; }
-    public Vector3 velocity { get; private set; }
     public CollisionFlags collisionFlags { get; private set; }
 
     public override Bounds bounds
@@ -90,22 +85,8 @@ public sealed class CharacterController : Collider
         isGrounded = best > float.NegativeInfinity;
         collisionFlags = isGrounded ? CollisionFlags.Below : CollisionFlags.None;
         t.position += new Vector3(0f, isGrounded ? best - bottom : motion.y, 0f);
-        velocity = Time.deltaTime > 0f ? (t.position - start) / Time.deltaTime : Vector3.zero;
         return collisionFlags;
     }
-
-    public bool SimpleMove(Vector3 speed)
-    {
-        Move((new Vector3(speed.x, 0f, speed.z) + Physics.gravity) * Time.deltaTime);
-        return isGrounded;
-    }
-}
-
-public sealed class Rigidbody : Component
-{
-    public bool isKinematic { get; set; }
-    public bool useGravity { get; set; } = true;
-    public Vector3 velocity { get; set; }
 }
 
 public class Collision
@@ -118,30 +99,14 @@ public class Collision
 public struct RaycastHit
 {
     public Vector3 point { get; set; }
-    public Vector3 normal { get; set; }
     public float distance { get; set; }
     public Collider collider { get; set; }
     public Transform transform => collider?.transform;
 }
 
-public struct Ray
-{
-    public Ray(Vector3 origin, Vector3 direction)
-    {
-        this.origin = origin;
-        this.direction = direction.normalized;
-    }
-
-    public Vector3 origin { get; set; }
-    public Vector3 direction { get; set; }
-    public Vector3 GetPoint(float distance) => origin + direction * distance;
-}
-
 public class Physics
 {
     internal static HashSet<(Collider, Collider)> contacts = new HashSet<(Collider, Collider)>();
-
-    public static Vector3 gravity { get; set; } = new Vector3(0f, -9.81f, 0f);
 
     internal static IEnumerable<Collider> LiveColliders(int layerMask)
     {
@@ -164,15 +129,6 @@ public class Physics
 
     private static bool Overlap(Bounds a, Bounds b) => OverlapXZ(a, b) && a.min.y < b.max.y && b.min.y < a.max.y;
 
-    public static bool Raycast(Vector3 origin, Vector3 direction, float distance = Mathf.Infinity, int layerMask = -1)
-        => Raycast(origin, direction, out RaycastHit _, distance, layerMask);
-
-    public static bool Raycast(Ray ray, float distance = Mathf.Infinity, int layerMask = -1)
-        => Raycast(ray.origin, ray.direction, out RaycastHit _, distance, layerMask);
-
-    public static bool Raycast(Ray ray, out RaycastHit hitInfo, float distance = Mathf.Infinity, int layerMask = -1)
-        => Raycast(ray.origin, ray.direction, out hitInfo, distance, layerMask);
-
     public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float distance = Mathf.Infinity, int layerMask = -1)
     {
         hitInfo = default;
@@ -181,8 +137,7 @@ public class Physics
         foreach (Collider c in d == Vector3.zero ? new Collider[0] : LiveColliders(layerMask))
         {
             Bounds b = c.bounds;
-            float tMin = float.NegativeInfinity, tMax = float.PositiveInfinity, sign = 0f;
-            int axis = 0;
+            float tMin = float.NegativeInfinity, tMax = float.PositiveInfinity;
             for (int i = 0; i < 3; i++)
             {
                 if (Math.Abs(d[i]) < 1e-9f)
@@ -194,16 +149,12 @@ public class Physics
                 if (Math.Min(t1, t2) > tMin)
                 {
                     tMin = Math.Min(t1, t2);
-                    axis = i;
-                    sign = t1 < t2 ? -1f : 1f;
                 }
                 tMax = Math.Min(tMax, Math.Max(t1, t2));
             }
             if (tMin <= tMax && tMin >= 0f && tMin <= distance && !(found && tMin >= hitInfo.distance))
             {
-                Vector3 n = Vector3.zero;
-                n[axis] = sign;
-                hitInfo = new RaycastHit { point = origin + d * tMin, normal = n, distance = tMin, collider = c };
+                hitInfo = new RaycastHit { point = origin + d * tMin, distance = tMin, collider = c };
                 found = true;
             }
         }
@@ -232,7 +183,7 @@ public class Physics
         for (int m = 0; m < all.Count; m++)
         {
             Collider a = all[m];
-            if (a.GetComponent<CharacterController>() == null && a.GetComponent<Rigidbody>() == null)
+            if (a.GetComponent<CharacterController>() == null)
             {
                 continue;
             }

@@ -86,9 +86,8 @@ public sealed class Resources
             return new TextAsset(text) { name = shortName };
         }
         Object blank = type == typeof(GameObject) || type == typeof(Object) ? AsTemplate(() => new GameObject(shortName))
-            : type == typeof(Material) ? new Material((Shader)null) { name = shortName }
+            : type == typeof(Material) ? new Material { name = shortName }
             : type == typeof(AudioClip) ? new AudioClip { name = shortName }
-            : type == typeof(Texture2D) || type == typeof(Texture) ? new Texture2D(0, 0) { name = shortName }
             : null;
         if (reported.Add(path))
         {
@@ -218,10 +217,10 @@ public sealed class Resources
             object raw = v.ValueKind == JsonValueKind.String ? v.GetString() : v.ValueKind == JsonValueKind.Number ? v.GetDouble() : v.GetBoolean();
             return System.Convert.ChangeType(raw, t, CultureInfo.InvariantCulture);
         }
-        if (t == typeof(Vector3) || t == typeof(Vector2) || t == typeof(Color) || t == typeof(Quaternion))
+        if (t == typeof(Vector3) || t == typeof(Color) || t == typeof(Quaternion))
         {
             float[] f = Floats(v);
-            return t == typeof(Vector3) ? new Vector3(f[0], f[1], f[2]) : t == typeof(Vector2) ? new Vector2(f[0], f[1])
+            return t == typeof(Vector3) ? new Vector3(f[0], f[1], f[2])
                 : t == typeof(Color) ? new Color(f[0], f[1], f[2], f.Length > 3 ? f[3] : 1f)
                 : f.Length > 3 ? new Quaternion(f[0], f[1], f[2], f[3]) : Quaternion.Euler(f[0], f[1], f[2]);
         }
