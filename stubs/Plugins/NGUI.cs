@@ -4,7 +4,6 @@ using UnityEngine;
 public class UIWidget : MonoBehaviour
 {
     public Color color = Color.white;
-    public int depth;
 
     public float alpha
     {
@@ -35,12 +34,9 @@ public class UISlider : MonoBehaviour
 
 public class UIToggle : MonoBehaviour
 {
-    public bool value;
-
     public bool isChecked
     {
-        get { return value; }
-        set { this.value = value; }
+        set { }
     }
 }
 

@@ -3,11 +3,6 @@ using UnityEngine;
 
 public static class TalkingDataGA
 {
-    public static void OnStart(string appId, string channelId)
-    {
-        Debug.Log("TalkingDataGA.OnStart " + appId + " " + channelId);
-    }
-
     public static void OnEnd()
     {
         Debug.Log("TalkingDataGA.OnEnd");

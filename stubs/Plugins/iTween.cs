@@ -1,4 +1,4 @@
-// Stand-in for iTween: MoveTo/MoveBy/RotateBy/ShakeRotation driven per frame, with delay, speed, loops and oncomplete.
+// Stand-in for iTween: MoveTo/MoveBy/RotateBy/ShakeRotation driven per frame, with ping-pong loops and oncomplete.
 using System.Collections;
 using UnityEngine;
 
@@ -7,30 +7,21 @@ public class iTween : MonoBehaviour
     public enum EaseType
     {
         linear,
-        easeInQuad,
-        easeOutQuad,
-        easeInOutQuad,
-        easeInOutSine,
     }
 
     public enum LoopType
     {
         none,
-        loop,
         pingPong,
     }
 
     public string type;
-    public string tweenName;
     public float time = 1f;
-    public float delay;
-    public EaseType easeType;
     public LoopType loopType;
 
     private Hashtable args = new Hashtable();
     private bool running;
     private bool reverse;
-    private bool isLocal;
     private float elapsed;
     private Vector3 from;
     private Vector3 to;
@@ -89,11 +80,7 @@ public class iTween : MonoBehaviour
             tween.args[e.Key.ToString().ToLower()] = e.Value;
         }
         tween.time = tween.Float("time", 1f);
-        tween.delay = tween.Float("delay", 0f);
-        tween.easeType = (EaseType)tween.Enum(typeof(EaseType), "easetype");
         tween.loopType = (LoopType)tween.Enum(typeof(LoopType), "looptype");
-        tween.isLocal = tween.args["islocal"] is bool && (bool)tween.args["islocal"];
-        tween.tweenName = tween.args["name"] as string;
     }
 
     private float Float(string key, float fallback)
@@ -120,28 +107,19 @@ public class iTween : MonoBehaviour
     {
         running = true;
         startRotation = transform.localRotation;
-        object p = args.Contains("amount") ? args["amount"] : Axes(Vector3.zero);
+        object p = Axes(Vector3.zero);
         from = Vector3.zero;
         to = type == "rotate" ? (Vector3)p * 360f : (Vector3)p;
         if (type == "move")
         {
-            from = isLocal ? transform.localPosition : transform.position;
+            from = transform.position;
             p = args["position"];
-            to = p is Transform ? ((Transform)p).position : p is Vector3 ? (Vector3)p : Axes(from);
-        }
-        if (args.Contains("speed"))
-        {
-            time = Vector3.Distance(from, to) / Float("speed", 1f);
+            to = p is Vector3 ? (Vector3)p : Axes(from);
         }
     }
 
     void Update()
     {
-        if (delay > 0f)
-        {
-            delay -= Time.deltaTime;
-            return;
-        }
         if (!running)
         {
             Begin();
@@ -158,10 +136,6 @@ public class iTween : MonoBehaviour
         {
             reverse = !reverse;
         }
-        else if (loopType == LoopType.loop)
-        {
-            Apply(0f, 0f);
-        }
         else
         {
             enabled = false;
@@ -172,17 +146,10 @@ public class iTween : MonoBehaviour
 
     private void Apply(float p, float progress)
     {
-        Vector3 v = Vector3.Lerp(from, to, Ease(p));
+        Vector3 v = Vector3.Lerp(from, to, p);
         if (type == "move")
         {
-            if (isLocal)
-            {
-                transform.localPosition = v;
-            }
-            else
-            {
-                transform.position = v;
-            }
+            transform.position = v;
         }
         else if (type == "shake")
         {
@@ -204,23 +171,6 @@ public class iTween : MonoBehaviour
         }
     }
 
-    private float Ease(float t)
-    {
-        switch (easeType)
-        {
-            case EaseType.easeInQuad:
-                return t * t;
-            case EaseType.easeOutQuad:
-                return t * (2f - t);
-            case EaseType.easeInOutQuad:
-                return t < 0.5f ? 2f * t * t : -1f + (4f - 2f * t) * t;
-            case EaseType.easeInOutSine:
-                return 0.5f - 0.5f * Mathf.Cos(t * Mathf.PI);
-            default:
-                return t;
-        }
-    }
-
     private void Complete()
     {
         string method = args["oncomplete"] as string;
@@ -233,13 +183,6 @@ public class iTween : MonoBehaviour
         {
             target = gameObject;
         }
-        if (args.Contains("oncompleteparams"))
-        {
-            target.SendMessage(method, args["oncompleteparams"]);
-        }
-        else
-        {
-            target.SendMessage(method);
-        }
+        target.SendMessage(method);
     }
 }

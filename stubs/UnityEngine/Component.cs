@@ -11,27 +11,17 @@ public class Component : Object
     public GameObject gameObject => go;
     public Transform transform => go?.transform;
     public override string name { get => go?.name; set => go.name = value; }
-    public string tag { get => go.tag; set => go.tag = value; }
     public bool active { get => go.active; set => go.active = value; }
     public bool CompareTag(string tag) => go.CompareTag(tag);
     public AudioSource audio => go.audio;
     public Renderer renderer => go.renderer;
     public Collider collider => go.collider;
-    public Animation animation => go.animation;
-    public Camera camera => go.camera;
     public T GetComponent<T>() where T : Component => go.GetComponent<T>();
-    public Component GetComponent(Type type) => go.GetComponent(type);
     public Component GetComponent(string type) => go.GetComponent(type);
     public T[] GetComponents<T>() where T : Component => go.GetComponents<T>();
     public T GetComponentInChildren<T>() where T : Component => go.GetComponentInChildren<T>();
     public T[] GetComponentsInChildren<T>(bool includeInactive = false) where T : Component => go.GetComponentsInChildren<T>(includeInactive);
-    public void SendMessage(string methodName) => go.SendMessage(methodName);
-    public void SendMessage(string methodName, object value) => go.SendMessage(methodName, value);
-    public void SendMessage(string methodName, SendMessageOptions options) => go.SendMessage(methodName, options);
     public void SendMessage(string methodName, object value, SendMessageOptions options) => go.SendMessage(methodName, value, options);
-
-    public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        => go.BroadcastMessage(methodName, value, options);
 }
 
 public class Behaviour : Component
@@ -72,15 +62,9 @@ public class MonoBehaviour : Behaviour
     }
 
     public void StopCoroutine(string methodName) => Scheduler.Stop(this, r => r.methodName == methodName);
-    public void StopCoroutine(IEnumerator routine) => Scheduler.Stop(this, r => r.routine == routine);
-    public void StopCoroutine(Coroutine routine) => Scheduler.Stop(this, r => r == routine?.run);
-    public void StopAllCoroutines() => Scheduler.Stop(this, r => true);
     public void Invoke(string methodName, float time) => Scheduler.AddInvoke(this, methodName, time, -1f);
     public void InvokeRepeating(string methodName, float time, float repeatRate) => Scheduler.AddInvoke(this, methodName, time, repeatRate);
-    public void CancelInvoke() => Scheduler.CancelInvoke(this, null);
     public void CancelInvoke(string methodName) => Scheduler.CancelInvoke(this, methodName);
-    public bool IsInvoking() => Scheduler.IsInvoking(this, null);
-    public bool IsInvoking(string methodName) => Scheduler.IsInvoking(this, methodName);
 }
 
 public class YieldInstruction
@@ -101,18 +85,6 @@ public sealed class WaitForSeconds : YieldInstruction
     public WaitForSeconds(float seconds) => this.seconds = seconds;
 }
 
-public sealed class WaitForEndOfFrame : YieldInstruction
-{
-}
-
 public class ScriptableObject : Object
 {
-    public static T CreateInstance<T>() where T : ScriptableObject => (T)CreateInstance(typeof(T));
-
-    public static ScriptableObject CreateInstance(Type type)
-    {
-        ScriptableObject so = (ScriptableObject)Activator.CreateInstance(type, true);
-        so.name = "";
-        return so;
-    }
 }

@@ -17,7 +17,6 @@ public static class EngineHost
     public static int ErrorCount { get; set; }
     public static int FrameCount { get; private set; }
     public static Action<string> LogHandler { get; set; } = Console.WriteLine;
-    public static IEnumerable<GameObject> SceneObjects => scene.ToArray();
 
     public static string PrefsPath
     {

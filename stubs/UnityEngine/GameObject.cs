@@ -16,7 +16,7 @@ public sealed class GameObject : Object
     {
     }
 
-    public GameObject(string name, params Type[] components)
+    public GameObject(string name)
     {
         this.name = name;
         xform = new Transform { go = this };
@@ -25,10 +25,6 @@ public sealed class GameObject : Object
         if (!isTemplate)
         {
             EngineHost.scene.Add(this);
-        }
-        foreach (Type t in components ?? Type.EmptyTypes)
-        {
-            AddComponent(t);
         }
     }
 
@@ -44,8 +40,6 @@ public sealed class GameObject : Object
     public Renderer renderer => GetComponent<Renderer>();
     public AudioSource audio => GetComponent<AudioSource>();
     public Collider collider => GetComponent<Collider>();
-    public Animation animation => GetComponent<Animation>();
-    public Camera camera => GetComponent<Camera>();
 
     public void SetActive(bool value)
     {
@@ -129,8 +123,6 @@ public sealed class GameObject : Object
     }
 
     public void SendMessage(string methodName) => SendMessage(methodName, null, SendMessageOptions.RequireReceiver);
-    public void SendMessage(string methodName, SendMessageOptions options) => SendMessage(methodName, null, options);
-    public void SendMessage(string methodName, object value) => SendMessage(methodName, value, SendMessageOptions.RequireReceiver);
 
     public void SendMessage(string methodName, object value, SendMessageOptions options)
     {
@@ -138,19 +130,6 @@ public sealed class GameObject : Object
         if (!got && options == SendMessageOptions.RequireReceiver)
         {
             Debug.LogError("SendMessage " + methodName + " has no receiver on " + name + "!");
-        }
-    }
-
-    public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-    {
-        bool got = false;
-        foreach (Transform t in GetComponentsInChildren<Transform>())
-        {
-            got |= t.go.activeInHierarchy && Messages.SendToObject(t.go, methodName, value != null, value);
-        }
-        if (!got && options == SendMessageOptions.RequireReceiver)
-        {
-            Debug.LogError("BroadcastMessage " + methodName + " has no receiver on " + name + "!");
         }
     }
 
@@ -169,12 +148,6 @@ public sealed class GameObject : Object
             }
         }
         return null;
-    }
-
-    public static GameObject FindWithTag(string tag)
-    {
-        GameObject[] all = FindGameObjectsWithTag(tag);
-        return all.Length > 0 ? all[0] : null;
     }
 
     public static GameObject[] FindGameObjectsWithTag(string tag) => EngineHost.scene.FindAll(go => go.objectTag == tag && go.activeInHierarchy).ToArray();

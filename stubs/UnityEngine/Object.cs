@@ -15,14 +15,6 @@ public class Object
 
     public int GetInstanceID() => id != 0 ? id : (id = ++nextId);
 
-    internal Object ShallowCopy() => (Object)MemberwiseClone();
-
-    internal void NewIdentity()
-    {
-        id = 0;
-        destroyed = dying = false;
-    }
-
     internal static bool IsNull(Object o) => (object)o == null || o.destroyed;
 
     public static implicit operator bool(Object exists) => !IsNull(exists);
@@ -34,8 +26,6 @@ public class Object
     public override bool Equals(object other) => other == null ? IsNull(this) : other is Object o && this == o;
 
     public override int GetHashCode() => GetInstanceID();
-
-    public override string ToString() => name + " (" + GetType().FullName + ")";
 
     public static void Destroy(Object obj) => Destroy(obj, 0f);
 
@@ -69,18 +59,6 @@ public class Object
     }
 
     public static Object Instantiate(Object original) => Cloner.Clone(original);
-
-    public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
-    {
-        Object copy = Cloner.Clone(original);
-        Transform t = copy is GameObject g ? g.transform : (copy as Component)?.transform;
-        if (t != null)
-        {
-            t.position = position;
-            t.rotation = rotation;
-        }
-        return copy;
-    }
 
     public static T FindObjectOfType<T>() where T : Object => (T)FindObjectOfType(typeof(T));
 
@@ -128,27 +106,8 @@ public sealed class SerializeField : Attribute
 {
 }
 
-[AttributeUsage(AttributeTargets.Class)]
-public sealed class ExecuteInEditMode : Attribute
-{
-}
-
-[AttributeUsage(AttributeTargets.Class)]
-public sealed class AddComponentMenu : Attribute
-{
-    public AddComponentMenu(string menuName)
-    {
-    }
-}
-
 public enum SendMessageOptions
 {
     RequireReceiver = 0,
     DontRequireReceiver = 1
-}
-
-public enum Space
-{
-    World = 0,
-    Self = 1
 }

@@ -11,7 +11,6 @@ public sealed class PlayerPrefs
     private sealed class Store
     {
         public Dictionary<string, int> ints { get; set; } = new Dictionary<string, int>();
-        public Dictionary<string, float> floats { get; set; } = new Dictionary<string, float>();
         public Dictionary<string, string> strings { get; set; } = new Dictionary<string, string>();
     }
 
@@ -64,24 +63,15 @@ public sealed class PlayerPrefs
     }
 
     public static int GetInt(string key, int defaultValue = 0) => Data.ints.TryGetValue(key, out int v) ? v : defaultValue;
-    public static float GetFloat(string key, float defaultValue = 0f) => Data.floats.TryGetValue(key, out float v) ? v : defaultValue;
     public static string GetString(string key, string defaultValue = "") => Data.strings.TryGetValue(key, out string v) ? v : defaultValue;
     public static void SetInt(string key, int value) => Set(Data.ints, key, value);
-    public static void SetFloat(string key, float value) => Set(Data.floats, key, value);
     public static void SetString(string key, string value) => Set(Data.strings, key, value);
-    public static bool HasKey(string key) => Data.ints.ContainsKey(key) || Data.floats.ContainsKey(key) || Data.strings.ContainsKey(key);
+    public static bool HasKey(string key) => Data.ints.ContainsKey(key) || Data.strings.ContainsKey(key);
 
     public static void DeleteKey(string key)
     {
         Data.ints.Remove(key);
-        Data.floats.Remove(key);
         Data.strings.Remove(key);
-        Save();
-    }
-
-    public static void DeleteAll()
-    {
-        store = new Store();
         Save();
     }
 }

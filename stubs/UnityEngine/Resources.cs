@@ -25,16 +25,8 @@ public sealed class Resources
 
     public static T Load<T>(string path) where T : Object => Load(path, typeof(T)) as T;
 
-    public static void UnloadUnusedAssets()
-    {
-    }
-
     public static Object Load(string path, Type type)
     {
-        if (typeof(Component).IsAssignableFrom(type))
-        {
-            return (Load(path, typeof(GameObject)) as GameObject)?.GetComponent(type);
-        }
         foreach (Type t in type == typeof(Object) ? new[] { typeof(GameObject), typeof(TextAsset) } : new[] { type })
         {
             if (cache.TryGetValue(t.FullName + "|" + path, out Object hit) && !Object.IsNull(hit))
@@ -176,7 +168,7 @@ public sealed class Resources
                 {
                     prop.SetValue(target, Convert(p.Value, prop.PropertyType, root));
                 }
-                else if (p.Name != "$type")
+                else
                 {
                     Debug.LogWarning("Resources: " + type.Name + " has no field '" + p.Name + "'");
                 }
@@ -255,9 +247,8 @@ public sealed class Resources
             list.CopyTo(a, 0);
             return a;
         }
-        Type concrete = v.TryGetProperty("$type", out JsonElement tn) ? TypeFinder.Find(tn.GetString()) ?? t : t;
-        object obj = concrete.IsValueType || concrete.GetConstructor(Type.EmptyTypes) == null
-            ? RuntimeHelpers.GetUninitializedObject(concrete) : Activator.CreateInstance(concrete);
+        object obj = t.IsValueType || t.GetConstructor(Type.EmptyTypes) == null
+            ? RuntimeHelpers.GetUninitializedObject(t) : Activator.CreateInstance(t);
         SetFields(obj, v, root);
         return obj;
     }

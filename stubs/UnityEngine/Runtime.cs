@@ -198,8 +198,6 @@ internal static class Scheduler
 
     internal static void CancelInvoke(MonoBehaviour owner, string methodName) => invokes.ForEach(e => e.cancelled |= Matches(e, owner, methodName));
 
-    internal static bool IsInvoking(MonoBehaviour owner, string methodName) => invokes.Exists(e => Matches(e, owner, methodName));
-
     internal static void RunInvokes()
     {
         foreach (InvokeEntry e in invokes.ToArray())
@@ -275,14 +273,7 @@ internal static class Cloner
         {
             throw new ArgumentException("The Object you want to instantiate is null.");
         }
-        if (!(original is GameObject) && !(original is Component))
-        {
-            Object copy = original.ShallowCopy();
-            copy.NewIdentity();
-            copy.name = original.name + "(Clone)";
-            return copy;
-        }
-        GameObject src = original as GameObject ?? ((Component)original).go;
+        GameObject src = (GameObject)original;
         Dictionary<Object, Object> map = new Dictionary<Object, Object>(ReferenceEqualityComparer.Instance);
         List<GameObject> made = new List<GameObject>();
         EngineHost.templateDepth++;

@@ -1,10 +1,9 @@
 // Stand-in for Unity's UnityEngine.Transform (hierarchy and local/world space), written for this project's callers.
-using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine;
 
-public class Transform : Component, IEnumerable
+public class Transform : Component
 {
     [System.NonSerialized] internal Transform parentTransform;
     [System.NonSerialized] internal readonly List<Transform> children = new List<Transform>();
@@ -18,12 +17,8 @@ public class Transform : Component, IEnumerable
     public Vector3 localPosition { get => localPos; set => localPos = value; }
     public Quaternion localRotation { get => localRot; set => localRot = value; }
     public Vector3 localScale { get => localScl; set => localScl = value; }
-    public Vector3 localEulerAngles { get => localRot.eulerAngles; set => localRot = Quaternion.Euler(value); }
-    public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
+    public Vector3 localEulerAngles { set => localRot = Quaternion.Euler(value); }
     public Vector3 lossyScale => parentTransform == null ? localScl : Vector3.Scale(parentTransform.lossyScale, localScl);
-    public Vector3 forward { get => rotation * Vector3.forward; set => rotation = Quaternion.LookRotation(value); }
-    public Vector3 right => rotation * Vector3.right;
-    public Vector3 up => rotation * Vector3.up;
     public Transform parent { get => parentTransform; set => SetParent(value, true); }
     public int childCount => children.Count;
     public Transform root => parentTransform == null ? this : parentTransform.root;
@@ -39,8 +34,6 @@ public class Transform : Component, IEnumerable
         get => parentTransform == null ? localRot : parentTransform.rotation * localRot;
         set => localRot = parentTransform == null ? value : Quaternion.Inverse(parentTransform.rotation) * value;
     }
-
-    public void SetParent(Transform p) => SetParent(p, true);
 
     public void SetParent(Transform p, bool worldPositionStays)
     {
@@ -76,22 +69,7 @@ public class Transform : Component, IEnumerable
         return Div(Quaternion.Inverse(localRot) * (v - localPos), localScl);
     }
 
-    public Vector3 TransformDirection(Vector3 d) => rotation * d;
-    public Vector3 InverseTransformDirection(Vector3 d) => Quaternion.Inverse(rotation) * d;
-    public void Translate(Vector3 translation) => Translate(translation, Space.Self);
-    public void Translate(Vector3 translation, Space relativeTo) => position += relativeTo == Space.World ? translation : TransformDirection(translation);
     public void Rotate(Vector3 eulerAngles) => localRot = localRot * Quaternion.Euler(eulerAngles);
-    public void LookAt(Transform target) => LookAt(target.position);
-
-    public void LookAt(Vector3 worldPosition)
-    {
-        Vector3 d = worldPosition - position;
-        if (d.sqrMagnitude > 1e-12f)
-        {
-            rotation = Quaternion.LookRotation(d);
-        }
-    }
-
     public Transform GetChild(int index) => children[index];
     public Transform FindChild(string name) => Find(name);
 
@@ -106,14 +84,4 @@ public class Transform : Component, IEnumerable
     }
 
     public bool IsChildOf(Transform parent) => ReferenceEquals(this, parent) || (parentTransform != null && parentTransform.IsChildOf(parent));
-
-    public void DetachChildren()
-    {
-        foreach (Transform c in children.ToArray())
-        {
-            c.SetParent(null, true);
-        }
-    }
-
-    public IEnumerator GetEnumerator() => children.ToArray().GetEnumerator();
 }
