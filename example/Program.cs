@@ -40,14 +40,14 @@ public static class Scene
         string arg = parts.Length > 1 ? parts[1].Trim() : string.Empty;
         switch (parts[0])
         {
-            case "wait":
-                wait(float.Parse(arg, System.Globalization.CultureInfo.InvariantCulture));
+            case "wait" when float.TryParse(arg, System.Globalization.CultureInfo.InvariantCulture, out float seconds):
+                wait(seconds);
                 break;
             case "touch":
                 EasyTouch.FireTouchDown();
                 break;
-            case "key":
-                EngineHost.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), arg, true));
+            case "key" when Enum.TryParse(arg, true, out KeyCode key):
+                EngineHost.PressKey(key);
                 break;
             case "click":
                 if (!EngineHost.Click(arg))
