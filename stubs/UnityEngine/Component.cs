@@ -12,7 +12,6 @@ public class Component : Object
     public Transform transform => go?.transform;
     public override string name { get => go?.name; set => go.name = value; }
     public bool active { get => go.active; set => go.active = value; }
-    public bool CompareTag(string tag) => go.CompareTag(tag);
     public AudioSource audio => go.audio;
     public Renderer renderer => go.renderer;
     public Collider collider => go.collider;

@@ -36,7 +36,6 @@ public sealed class GameObject : Object
     public bool activeInHierarchy => !isTemplate && !destroyed && ActiveChain;
     public bool active { get => activeInHierarchy; set => SetActive(value); }
     public string tag { get => objectTag; set => objectTag = string.IsNullOrEmpty(value) ? "Untagged" : value; }
-    public bool CompareTag(string tag) => objectTag == tag;
     public Renderer renderer => GetComponent<Renderer>();
     public AudioSource audio => GetComponent<AudioSource>();
     public Collider collider => GetComponent<Collider>();

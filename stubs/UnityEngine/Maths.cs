@@ -19,7 +19,6 @@ public struct Quaternion
     public static Quaternion Euler(Vector3 euler) => Euler(euler.x, euler.y, euler.z);
     public static Quaternion Euler(float x, float y, float z) => AngleAxis(y, Vector3.up) * AngleAxis(x, Vector3.right) * AngleAxis(z, Vector3.forward);
     public static float Dot(Quaternion a, Quaternion b) => a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w;
-    public static Quaternion LookRotation(Vector3 forward) => LookRotation(forward, Vector3.up);
 
     public static Quaternion AngleAxis(float angle, Vector3 axis)
     {
@@ -27,70 +26,6 @@ public struct Quaternion
         double h = angle * Mathf.Deg2Rad * 0.5;
         float s = (float)Math.Sin(h);
         return new Quaternion(n.x * s, n.y * s, n.z * s, (float)Math.Cos(h));
-    }
-
-    public Vector3 eulerAngles
-    {
-        get
-        {
-            float sx = Mathf.Clamp(2f * (w * x - y * z), -1f, 1f);
-            float ay = 0f, az = 0f;
-            if (Math.Abs(sx) < 0.99999f)
-            {
-                ay = Mathf.Atan2(2f * (x * z + w * y), 1f - 2f * (x * x + y * y));
-                az = Mathf.Atan2(2f * (x * y + w * z), 1f - 2f * (x * x + z * z));
-            }
-            else
-            {
-                ay = Mathf.Atan2(2f * (w * y - x * z), 1f - 2f * (y * y + z * z));
-            }
-            return new Vector3(Wrap((float)Math.Asin(sx)), Wrap(ay), Wrap(az));
-        }
-    }
-
-    private static float Wrap(float rad)
-    {
-        float deg = (rad * Mathf.Rad2Deg % 360f + 360f) % 360f;
-        return deg >= 359.9999f ? 0f : deg;
-    }
-
-    public static Quaternion LookRotation(Vector3 forward, Vector3 upwards)
-    {
-        Vector3 f = forward.normalized;
-        if (f == Vector3.zero)
-        {
-            return identity;
-        }
-        Vector3 r = Vector3.Cross(upwards, f).normalized;
-        if (r == Vector3.zero)
-        {
-            r = Vector3.Cross(Math.Abs(f.x) < 0.9f ? Vector3.right : Vector3.forward, f).normalized;
-        }
-        Vector3 u = Vector3.Cross(f, r);
-        float trace = r.x + u.y + f.z, s;
-        if (trace > 0f)
-        {
-            s = (float)Math.Sqrt(trace + 1f) * 2f;
-            return Norm(new Quaternion((u.z - f.y) / s, (f.x - r.z) / s, (r.y - u.x) / s, 0.25f * s));
-        }
-        if (r.x > u.y && r.x > f.z)
-        {
-            s = (float)Math.Sqrt(1f + r.x - u.y - f.z) * 2f;
-            return Norm(new Quaternion(0.25f * s, (u.x + r.y) / s, (f.x + r.z) / s, (u.z - f.y) / s));
-        }
-        if (u.y > f.z)
-        {
-            s = (float)Math.Sqrt(1f + u.y - r.x - f.z) * 2f;
-            return Norm(new Quaternion((u.x + r.y) / s, 0.25f * s, (f.y + u.z) / s, (f.x - r.z) / s));
-        }
-        s = (float)Math.Sqrt(1f + f.z - r.x - u.y) * 2f;
-        return Norm(new Quaternion((f.x + r.z) / s, (f.y + u.z) / s, 0.25f * s, (r.y - u.x) / s));
-    }
-
-    private static Quaternion Norm(Quaternion q)
-    {
-        float m = (float)Math.Sqrt(Dot(q, q));
-        return m < 1e-9f ? identity : new Quaternion(q.x / m, q.y / m, q.z / m, q.w / m);
     }
 
     public static Quaternion Inverse(Quaternion q)
@@ -116,7 +51,7 @@ public struct Quaternion
 public struct Mathf
 {
     public const float PI = (float)Math.PI, Infinity = float.PositiveInfinity;
-    public const float Deg2Rad = PI / 180f, Rad2Deg = 180f / PI;
+    public const float Deg2Rad = PI / 180f;
 
     public static float Abs(float f) => Math.Abs(f);
     public static int Min(int a, int b) => a < b ? a : b;
@@ -126,7 +61,6 @@ public struct Mathf
     public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);
     public static float Cos(float f) => (float)Math.Cos(f);
     public static float Atan(float f) => (float)Math.Atan(f);
-    public static float Atan2(float y, float x) => (float)Math.Atan2(y, x);
     public static int RoundToInt(float f) => (int)Math.Round(f);
 }
 
