@@ -96,18 +96,16 @@ public class HudTests : GameTest
     public void GameTipAndTaskProgressPopUp()
     {
         StartRun();
-        UIManager.UIEventNotify(UIEventType.ShowGameTip, new object[] { "Shield" });
-        Run(0.1f);
-        Assert.True(Hud._gameTip.activeSelf);
-        Assert.Equal("UI_Main_Sheild", Hud._gameTip.GetComponent<UISprite>().spriteName);
+        // Both coin tasks (main and daily) one coin short of their 20 mark.
+        PlayerPrefs.SetInt("TaskProgress_1", 19);
+        PlayerPrefs.SetInt("TaskProgress_101", 19);
+        RunUntil(() => Hud._gameTip.activeSelf, 5f, "the energy item's tip");
+        Assert.Equal("UI_Main_EnergyUp", Hud._gameTip.GetComponent<UISprite>().spriteName);
 
-        TaskAssetManager.Instance.TaskCondition(20, 100, (int)TaskData.eTaskConditionType.CollectCoin);
-        TaskAssetManager.Instance.TaskCondition(40, 100, (int)TaskData.eTaskConditionType.CollectCoin);
-        Run(0.1f);
+        // The gold coin before it brought both tasks to 20: one popup, for the first.
         ShowProgress[] popups = Object.FindObjectsOfType<ShowProgress>();
         Assert.Single(popups);
-        Assert.Equal("20/100", popups[0].progressLabel.text);
-        Run(2.5f);
-        Assert.Empty(Object.FindObjectsOfType<ShowProgress>());
+        Assert.Equal("20/20", popups[0].progressLabel.text);
+        RunUntil(() => Object.FindObjectsOfType<ShowProgress>().Length == 0, 2f, "the popup goes");
     }
 }
