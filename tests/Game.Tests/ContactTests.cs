@@ -81,7 +81,9 @@ public class ContactTests : GameTest
         Place(InteractItemType.Eat_Shield_Big, 1f);
         Run(3f);
         Place(InteractItemType.Eat_Shield_Small, 1f);
-        Run(2.5f);
+        Run(0.5f);
+        Assert.Equal("UI_Main_Sheild", Object.FindObjectOfType<UI_Main>()._gameTip.GetComponent<UISprite>().spriteName);
+        Run(2f);
         Assert.Single(Player.GetComponents<ShieldControl>());
         Assert.True(Endless.invincible);
         GameObject player = GameFlow.Instance.LocalPlayerObj;
