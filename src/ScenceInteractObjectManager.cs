@@ -250,6 +250,11 @@ public class ScenceInteractObjectManager : MonoBehaviour
         {
             item.gameObject.AddComponent<TransportControl>();
         }
+        // The hanging gold coin (its model 1) is taken as the player passes under it.
+        else if (t == InteractItemType.Coin_Gold && item.InnerData.modelId == 1)
+        {
+            item.gameObject.AddComponent<CoinControl>();
+        }
         // 读取附加数据
         else if (t == InteractItemType.CoinNormal)
         {

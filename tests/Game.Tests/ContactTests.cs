@@ -94,6 +94,21 @@ public class ContactTests : GameTest
     }
 
     [Fact]
+    public void HangingCoinIsTakenByJumpingUnderIt()
+    {
+        RunUntil(() => Object.FindObjectOfType<CoinControl>() != null, 5f, "the shipped hanging coin loads");
+        ScenceInteractItem coin = Object.FindObjectOfType<CoinControl>().GetComponent<ScenceInteractItem>();
+        Run(0.1f);
+        Assert.Null(coin.GetComponent<BoxCollider>());
+        RunUntil(() => Player.transform.position.z > coin.transform.position.z - 4f, 5f, "the player nears it");
+        int coins = GameFlow.Instance.OneTurnData.coins;
+        EasyTouch.FireTouchDown();
+        Run(0.5f);
+        Assert.True(coin == null);
+        Assert.Equal(coins + 1, GameFlow.Instance.OneTurnData.coins);
+    }
+
+    [Fact]
     public void RandomObstacleNeverThrows()
     {
         G_BaseMode mode = Endless;
