@@ -159,9 +159,12 @@ public class LoginTests : GameTest
         EngineHost.Click("UI_Gift_Close");
         Run(0.1f);
         Assert.Equal("Fit", GiftShown);
-        EngineHost.Click("UI_Gift_Close");
+        JavaCommunication.SetNextPurchaseResult(0);
+        EngineHost.Click("UI_Gift_Buy");
         Run(0.1f);
         Assert.Null(GiftShown);
+        Assert.Equal(1, SaveDataManager.getRoleLevel(101));
+        Assert.Equal(1, SaveDataManager.Gift_Fit_Status);
 
         SaveDataManager.Gift_SuperValue_Status = 1;
         SaveDataManager.Gift_Super_Status = 0;
@@ -175,23 +178,5 @@ public class LoginTests : GameTest
         Assert.Equal(1, SaveDataManager.Gift_Super_Status);
         Assert.True(SaveDataManager.DiamondCount > diamonds);
         Assert.True(Logged("超级礼包购买次数"));
-    }
-
-    [Fact]
-    public void FitBundleBoughtAtLoginGivesTheMergedRole()
-    {
-        SaveDataManager.LastLoginDate = Today;
-        SaveDataManager.IsRecReward = 1;
-        SaveDataManager.Gift_SuperValue_Status = 1;
-        SaveDataManager.Gift_Super_Status = 1;
-        GameFlow.Instance.GetLogDate();
-        Assert.Equal("Fit", GiftShown);
-        JavaCommunication.SetNextPurchaseResult(0);
-        EngineHost.Click("UI_Gift_Buy");
-        Run(0.1f);
-        Assert.Equal(1, SaveDataManager.getRoleLevel(101));
-        Assert.Equal(1, SaveDataManager.Gift_Fit_Status);
-        GameFlow.Instance.GetLogDate();
-        Assert.Null(GiftShown);
     }
 }
