@@ -28,7 +28,7 @@ public class AudioController : MonoBehaviour
         {
             _SoundOff = value;
 
-            AudioListener.volume = _SoundOff ? 0 : 100;
+            AudioListener.volume = _SoundOff ? 0 : 1;
 
             if (audio)
             {

@@ -87,14 +87,14 @@ public class GhostControl : MonoBehaviour
         {
             int addNum=0;
             SkinnedMeshRenderer[] ss = GameFlow.Instance.LocalPlayerObj.GetComponentsInChildren<SkinnedMeshRenderer>();
-            if (playerMaterial != null && ss!= null)
+            if (playerMaterial != null && playerMaterial.Count > 0 && ss!= null)
             {
                 for (int i = 0; i < ss.Length; i++)
                  {
                      if (ss[i].sharedMaterials.Length > 1)
                      {
-                         ss[i].sharedMaterials = new Material[2] { playerMaterial[addNum], playerMaterial[addNum+1] };
-                         addNum = ss[i].sharedMaterials.Length - 1;
+                         ss[i].sharedMaterials = new Material[2] { playerMaterial[i + addNum], playerMaterial[i + addNum + 1] };
+                         addNum += ss[i].sharedMaterials.Length - 1;
                      }
                      else
                      {
@@ -140,7 +140,8 @@ public class GhostControl : MonoBehaviour
             {
                 return;
             }
-            // Falls back to x = 0 and searches further forward, up to 49 units.
+            // Falls back to x = 0 and searches further forward, up to 49 units; with nothing found
+            // the revive stays at that point.
             getDeadPos = new Vector3(0,getDeadPos.y,getDeadPos.z);
             for (int i = 0; i < 100; i++)
             {
@@ -152,10 +153,16 @@ public class GhostControl : MonoBehaviour
                     {
                         continue;
                     }
+                    ok = true;
                     revivePos = myhit.point;
                     StartCoroutine("SetPlayerPosition");
                     break;
                 }
+            }
+            if (!ok)
+            {
+                revivePos = getDeadPos;
+                StartCoroutine("SetPlayerPosition");
             }
         }
     }
@@ -187,8 +194,8 @@ public class GhostControl : MonoBehaviour
 
     void OnDestroy()
     {
-        // Runs on any destroy, even one that happens before ChangeMaterial(0) stored the
-        // materials.
+        // Runs on any destroy; before ChangeMaterial(0) stored the materials there is nothing to
+        // restore.
         ChangeMaterial(1);
         pb.RelayOrGhostState = false;
     }

@@ -140,7 +140,7 @@ public class RelayControl : MonoBehaviour
             else
             {
                 // Second pass keeps y and z but moves to x = 0; 160 casts reach z offsets 0 to 79.
-                // If this also finds nothing, no coroutine starts and reviveOK stays false.
+                // If this also finds nothing, the revive stays at that point.
                 getDeadPos = new Vector3(0, getDeadPos.y, getDeadPos.z);
 
                 // X坐标固定归0，重新搜索落脚点，正后方
@@ -155,10 +155,16 @@ public class RelayControl : MonoBehaviour
                             )
                             continue;
 
+                        isChangeX = true;
                         revivePos = hit.point + Vector3.up * 0.1f;
                         StartCoroutine("SetPlayerPosition");
                         break;
                     }
+                }
+                if (!isChangeX)
+                {
+                    revivePos = getDeadPos;
+                    StartCoroutine("SetPlayerPosition");
                 }
             }
         }

@@ -28,7 +28,7 @@ public class ScenceInteractItem : MonoBehaviour
         // as Up or Down.
         angleN = (InnerData.type == InteractItemType.BossRangedMonster || InnerData.type == InteractItemType.ArmourMonster) && angleN > 0.08f ? angleN - 0.08f : angleN;
         float angleR = Mathf.Cos(Mathf.Atan(colliderSize.y / colliderSize.z));
-        float angleL = Mathf.Cos(Mathf.Atan(colliderSize.x / colliderSize.y));
+        float angleL = Mathf.Cos(Mathf.Atan(colliderSize.y / colliderSize.x));
 
         // Checked in order Up, Down, Forward, Back, Right, Left; the first match wins. If none
         // matches, touchSide keeps its last value.
@@ -103,8 +103,8 @@ public class ScenceInteractItem : MonoBehaviour
             // resList.
             string fileName = (config != null) ? (_data.modelId < config.resList.Count ? config.resList[_data.modelId] : string.Empty) : string.Empty;
 
-            // BlankObject and items without a model get a collider built from empty bounds instead
-            // of a loaded model.
+            // BlankObject and items without a model get a collider built from a unit box at the item
+            // instead of a loaded model.
             if (!string.IsNullOrEmpty(fileName) && _data.type != InteractItemType.BlankObject)
             {
                 InteractAssetManager.Instance.CreateItem(fileName, (GameObject obj) =>
@@ -169,7 +169,7 @@ public class ScenceInteractItem : MonoBehaviour
         // Items without collider data get no collider at all.
         if (p == null) return;
 
-        Bounds bounds = go ? Helper.GetBounds(go) : new Bounds();
+        Bounds bounds = go ? Helper.GetBounds(go) : new Bounds(transform.position, Vector3.one);
         // None falls back to a box collider.
         IIParam_Collider.ColliderType t = (p.colliderType == IIParam_Collider.ColliderType.None) ? IIParam_Collider.ColliderType.Box : p.colliderType;
         if (t == IIParam_Collider.ColliderType.Mesh)

@@ -52,6 +52,11 @@ public class StartSprintControl : MonoBehaviour
 
     void OnDestroy()
     {
+        // Started with no player: nothing was boosted, protected or shown.
+        if (pb == null)
+        {
+            return;
+        }
         pb.PawnContorl.moveSpeed -= 3;
         // Below zero after removal, speed is set to 3 rather than 0.
         if (pb.PawnContorl.moveSpeed < 0)

@@ -144,9 +144,11 @@ public class UI_Main : UIBase
         }
         else if (eventType == UIEventType.StartCDProgress)
         {
-            // Resumes the once-a-second tick only while a cooldown runs; a skill tap starts its own.
+            // Resumes the once-a-second tick, in place of any that runs, only while a cooldown runs;
+            // a skill tap starts its own.
             if (_startCoolDown)
             {
+                CancelInvoke("OnCoolDown");
                 InvokeRepeating("OnCoolDown", 0, 1);
             }
         }
@@ -496,8 +498,10 @@ public class UI_Main : UIBase
 
         _gameTip.GetComponent<UISprite>().spriteName = logoName;
         _gameTip.GetComponent<UISprite>().MakePixelPerfect();
-        // Restarting the coroutine lets a new tip cut off the previous one's animation.
+        // Restarting the coroutine lets a new tip cut off the previous one's animation, fade
+        // included.
         StopCoroutine("TipShowEffect");
+        TweenAlpha.Begin(_gameTip, 0, 1);
         StartCoroutine("TipShowEffect");
     }
 

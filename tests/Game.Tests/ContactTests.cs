@@ -40,6 +40,24 @@ public class ContactTests : GameTest
     }
 
     [Fact]
+    public void SideOfContactFollowsTheItemShape()
+    {
+        Player.PawnContorl.runForward = false;
+        // No model: a unit box, touched from above.
+        ScenceInteractItem blank = Place(InteractItemType.BlankObject, 0f, 0.5f);
+        Player.transform.position += Vector3.up * 3;
+        Run(1f);
+        Assert.Equal(ScenceInteractItem.TouchSide.Up, blank.touchSide);
+
+        // Narrow across, tall and deep: touched from the side.
+        ScenceInteractItem narrow = Place(InteractItemType.BlankObject, 0f, 0f);
+        narrow.colliderSize = new Vector3(0.4f, 2f, 2f);
+        narrow.transform.position += Vector3.left * 0.7f;
+        Run(0.1f);
+        Assert.Equal(ScenceInteractItem.TouchSide.Right, narrow.touchSide);
+    }
+
+    [Fact]
     public void WallTriggerStartsClimbing()
     {
         Place(InteractItemType.Parkour_Wall, 3f);
@@ -122,11 +140,16 @@ public class ContactTests : GameTest
     }
 
     [Fact]
-    public void ThreeSecondPowerUpEndsInAboutThreeSeconds()
+    public void PowerUpsEndOnTheirTime()
     {
+        Player.PawnContorl.runForward = false;
         Player.gameObject.AddComponent<EnergyDetectControl>();
+        Player.gameObject.AddComponent<EnergyUpControl>();
         Run(4.5f);
         Assert.Null(Player.GetComponent<EnergyDetectControl>());
+        Assert.NotNull(Player.GetComponent<EnergyUpControl>());
+        Run(1f);
+        Assert.Null(Player.GetComponent<EnergyUpControl>());
     }
 
     [Fact]

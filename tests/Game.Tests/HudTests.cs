@@ -80,6 +80,10 @@ public class HudTests : GameTest
         EngineHost.Click("Transform");
         Run(2.5f);
         Assert.Equal((SaveDataManager.GetRoleIDInterval(1) - 2).ToString(), Hud._transformLabel.text);
+        // Resumed again while the tick runs: it ticks at once, then once a second.
+        UIManager.UIEventNotify(UIEventType.StartCDProgress, null);
+        Run(1.5f);
+        Assert.Equal((SaveDataManager.GetRoleIDInterval(1) - 4).ToString(), Hud._transformLabel.text);
     }
 
     [Fact]

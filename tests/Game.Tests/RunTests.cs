@@ -93,6 +93,19 @@ public class RunTests : GameTest
         StartRun();
         Assert.Equal(1, Player.FollowPets[0].SkillType);
         GameObject first = GameFlow.Instance.LocalPlayerObj;
+        // Renderers of one, two and one materials: the ghost material goes on and the originals
+        // come back in their places.
+        Material[] originals = { new Material(), new Material(), new Material(), new Material() };
+        SkinnedMeshRenderer[] parts = new SkinnedMeshRenderer[3];
+        for (int i = 0; i < 3; i++)
+        {
+            GameObject part = new GameObject("part" + i);
+            part.transform.parent = first.transform;
+            parts[i] = part.AddComponent<SkinnedMeshRenderer>();
+        }
+        parts[0].sharedMaterials = new[] { originals[0] };
+        parts[1].sharedMaterials = new[] { originals[1], originals[2] };
+        parts[2].sharedMaterials = new[] { originals[3] };
 
         Player.Dead();
         Run(0.5f);
@@ -100,8 +113,23 @@ public class RunTests : GameTest
         Assert.NotNull(first.GetComponent<GhostControl>());
         Assert.True(Player.RelayOrGhostState);
 
+        RunUntil(() => parts[1].sharedMaterial != originals[1], 2f, "the ghost material goes on");
         RunUntil(() => GameFlow.Instance.CurrentState == StateID.G_WaitState, 30f, "the ghost ends the run");
         Assert.Equal(0, SaveDataManager.RelayRoleID);
         Assert.True(UIManager.Instance.IsShowing("UI_Menu"));
+        Assert.Equal(originals, parts.SelectMany(p => p.sharedMaterials));
+    }
+
+    [Theory]
+    [InlineData(0)]
+    [InlineData(1)]
+    public void DeathInTheAirWithNoGroundAheadRevivesThenTheFallEndsTheRun(int pet)
+    {
+        PlayerPrefs.SetInt("PetInPos_0", pet);
+        StartRun();
+        Player.transform.position = new Vector3(3, 10, Player.transform.position.z + 1000);
+        Run(0.1f);
+        Player.Dead();
+        RunUntil(() => GameFlow.Instance.CurrentState == StateID.G_WaitState, 10f, "revived, then the run ends");
     }
 }
