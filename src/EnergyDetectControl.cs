@@ -30,7 +30,7 @@ public class EnergyDetectControl : MonoBehaviour
         if (GameFlow.Instance.LocalPlayerObj)
         {
             // Layer 10 only.
-            int layer = 1 << 10;
+            int layer = 1 << (int)ELayerMask.ItemAndTrap;
 
             Collider[] _colliders = Physics.OverlapSphere(transform.position, radius, layer);
             foreach (Collider _col in _colliders)

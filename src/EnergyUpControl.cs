@@ -22,7 +22,7 @@ public class EnergyUpControl : MonoBehaviour
 
     void OnUpdate()
     {
-        int layer = 1 << 10;
+        int layer = 1 << (int)ELayerMask.ItemAndTrap;
 
         Collider[] _colliders = Physics.OverlapSphere(transform.position, radius, layer);
         foreach (Collider _col in _colliders)

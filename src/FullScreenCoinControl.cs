@@ -15,7 +15,7 @@ public class FullScreenCoinControl : MonoBehaviour
                 EffectAssetManager.DestroyEffect(o, 2f);
             });
             // Layer 10 only. Collection happens in a single sweep at Start with radius 5.
-            int layer = 1 << 10;
+            int layer = 1 << (int)ELayerMask.ItemAndTrap;
 
             Collider[] _colliders = Physics.OverlapSphere(transform.position, radius, layer);
             foreach (Collider _col in _colliders)

@@ -327,7 +327,7 @@ public class G_BaseMode : FSMState<GameFlow>
 		{
 			return;
 		}
-		if (this.pb.CurrentState == 7L)
+		if (this.pb.CurrentState == (long)UnitState.Props)
 		{
 			return;
 		}

@@ -130,7 +130,7 @@ public class G_BossMode : G_BaseMode
 		{
 			return;
 		}
-		owner.SetState(4L);
+		owner.SetState(StateID.G_Endless);
 	}
 
 	public override void Exit(GameFlow owner)

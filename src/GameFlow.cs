@@ -293,7 +293,7 @@ public class GameFlow : FSMOwner<GameFlow> {
             if (SaveDataManager.Guide_TouchFinish == 0)
             {
                 SaveDataManager.Guide_TouchFinish = 1;
-                SetState(1);
+                SetState(StateID.G_Start);
             }
             else
             {
@@ -303,7 +303,7 @@ public class GameFlow : FSMOwner<GameFlow> {
                 UIManager.Instance.ShowUI("UI_Menu");
                 TaskAssetManager.Instance.TakeMainTask();
                 TaskAssetManager.Instance.TakeDailyTask();
-                GameFlow.Instance.SetState(8);
+                GameFlow.Instance.SetState(StateID.G_WaitState);
             }
         }
         else

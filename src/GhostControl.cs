@@ -44,7 +44,7 @@ public class GhostControl : MonoBehaviour
         time += Time.deltaTime;
         if (time > existTime)
         {
-            (GameFlow.Instance.GetState(4) as G_EndlessMode).invincible = false;
+            (GameFlow.Instance.GetState((long)GameState.GameMode_Endless) as G_EndlessMode).invincible = false;
             pb.Dead();
             Destroy(this);
         }
@@ -126,7 +126,7 @@ public class GhostControl : MonoBehaviour
                 {
                     // Hits on layers 9 and 10 are skipped so the player does not revive on top of
                     // items.
-                    if (myhit.transform.gameObject.layer == 10 || myhit.transform.gameObject.layer == 9)
+                    if (myhit.transform.gameObject.layer == (int)ELayerMask.ItemAndTrap || myhit.transform.gameObject.layer == (int)ELayerMask.LandMonster)
                     {
                         continue;
                     }
@@ -149,7 +149,7 @@ public class GhostControl : MonoBehaviour
                 RaycastHit myhit;
                 if (Physics.Raycast(newTranslate, Vector3.down, out myhit, 10000))
                 {
-                    if (myhit.transform.gameObject.layer == 10 || myhit.transform.gameObject.layer == 9)
+                    if (myhit.transform.gameObject.layer == (int)ELayerMask.ItemAndTrap || myhit.transform.gameObject.layer == (int)ELayerMask.LandMonster)
                     {
                         continue;
                     }
@@ -182,14 +182,14 @@ public class GhostControl : MonoBehaviour
         yield return new WaitForSeconds(1f);
         // The player is moved and made invincible only after the effect delay.
         pb.transform.position = revivePos;
-        (GameFlow.Instance.GetState(4) as G_EndlessMode).invincible = true;
+        (GameFlow.Instance.GetState((long)GameState.GameMode_Endless) as G_EndlessMode).invincible = true;
         ChangeMaterial(0);
         // Reviving also sweeps up nearby coin-type items.
         pb.gameObject.AddComponent<FullScreenCoinControl>();
         Destroy(reviveTrs);
         pb.gameObject.transform.GetComponent<CharacterController>().enabled = true;
         reviveOK = true;
-        (GameFlow.Instance.GetState(4) as G_EndlessMode).Resume(pb);
+        (GameFlow.Instance.GetState((long)GameState.GameMode_Endless) as G_EndlessMode).Resume(pb);
     }
 
     void OnDestroy()

@@ -21,16 +21,16 @@ public class HenshinControl : MonoBehaviour
         pb.ChangePlayerModel("role_xx_rabbit_bianshen");
         pb.AnimStats.TransformAnimation(0.4f);
         yield return new WaitForSeconds(1.92f);
-        pb.SetState(0);
-        (GameFlow.Instance.GetState(4) as G_EndlessMode).invincible = true;
+        pb.SetState((long)PlayerStateMachine.State.Run);
+        (GameFlow.Instance.GetState((long)GameState.GameMode_Endless) as G_EndlessMode).invincible = true;
         yield return new WaitForSeconds(15);
         EffectAssetManager.CreateEffect("bbt_bs_xiaoshi_all", pb.transform, (GameObject o) =>
             {
                 EffectAssetManager.DestroyEffect(o, 1f);
             });
         pb.ChangePlayerModel("role_xx_rabbit");
-        pb.SetState(0);
-        (GameFlow.Instance.GetState(4) as G_EndlessMode).invincible = false;
+        pb.SetState((long)PlayerStateMachine.State.Run);
+        (GameFlow.Instance.GetState((long)GameState.GameMode_Endless) as G_EndlessMode).invincible = false;
         Destroy(this);
     }
 }

@@ -21,7 +21,7 @@ public class PlayerBehaviour : UnitBehaviour
 
     protected override void SetUpFSM()
     {
-        _FSM.AddState(new P_State(0, 0f, false));
+        _FSM.AddState(new P_State((long)PlayerStateMachine.State.Run, 0f, false));
         _FSM.AddState(new P_PrepareState(PlayerState.Prepare));
         _FSM.AddState(new P_State(2, 12f, true));
         _FSM.AddState(new P_State(4, 10f, true));

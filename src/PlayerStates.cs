@@ -26,7 +26,7 @@ public class P_State : FSMState<UnitBehaviour>
         if (land && owner.PawnContorl.isGrounded && owner.PawnContorl.fallSpeed <= 0f)
         {
             owner.JumpingFlag = 0;
-            owner.SetState(0);
+            owner.SetState((long)PlayerStateMachine.State.Run);
         }
     }
 }
@@ -57,7 +57,7 @@ public class P_PrepareState : P_State
         time += Time.deltaTime;
         if (time > 0.5f)
         {
-            owner.SetState(0);
+            owner.SetState((long)PlayerStateMachine.State.Run);
         }
     }
 }

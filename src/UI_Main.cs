@@ -244,7 +244,7 @@ public class UI_Main : UIBase
                 {
                     // Transform starts only when the player's CurrentState is 0; otherwise no
                     // cooldown starts.
-                    if (player.CurrentState == 0)
+                    if (player.CurrentState == (long)PlayerStateMachine.State.Run)
                     {
                         GameFlow.Instance.LocalPlayerStatus = 1;
                         player.gameObject.AddComponent<HenshinControl>();

@@ -76,7 +76,7 @@ public abstract class GameTest : IDisposable
         StartBehindCheck();
         UnityEngine.Random.seed = 7;
         Assert.True(EngineHost.Click("UI_Menu_Start"));
-        RunUntil(() => GameFlow.Instance.CurrentState == StateID.G_Endless && Player != null && Player.CurrentState == 0, 3f, "the run starts");
+        RunUntil(() => GameFlow.Instance.CurrentState == StateID.G_Endless && Player != null && Player.CurrentState == (long)PlayerStateMachine.State.Run, 3f, "the run starts");
     }
 
     protected PlayerBehaviour Player
