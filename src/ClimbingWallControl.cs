@@ -54,8 +54,8 @@ public class ClimbingWallControl : MonoBehaviour
         {
             // The player's height is taken in the wall's local space so it can be compared with
             // the local range.
-            float playerPos = wallTrans.InverseTransformPoint(pb.transform.position).y;
-            if (playerPos < wallBottom || playerPos > wallTop)
+            float playerY = wallTrans.InverseTransformPoint(pb.transform.position).y;
+            if (playerY < wallBottom || playerY > wallTop)
             {
                 // Leaving the range in either direction turns gravity back on so the player falls.
                 pb.PawnContorl.useGravity = true;

@@ -11,14 +11,13 @@ public class CoinControl : MonoBehaviour
     /// <summary>
     /// The local player trans.
     /// </summary>
-    public Transform cachedTransform
+    public Transform playerTransform
     {
         get
         {
             if (mTrans == null)
             {
-                // Points at the local player, not at this object, despite the name; it is looked
-                // up once and then cached.
+                // Points at the local player; it is looked up once and then cached.
                 mTrans = GameFlow.Instance.LocalPlayerObj.transform;
             }
             return mTrans;
@@ -45,9 +44,9 @@ public class CoinControl : MonoBehaviour
             yield return null;
             // Pickup fires when the player comes within 0.4 of a point 0.3 below the item. It
             // fires once, and this component is left in place after that.
-            if (Vector3.Distance(itemPos, cachedTransform.position) < 0.4f)
+            if (Vector3.Distance(itemPos, playerTransform.position) < 0.4f)
             {
-                cachedTransform.gameObject.SendMessage("OnMeetScenceInteractItem", _item, SendMessageOptions.DontRequireReceiver);
+                playerTransform.gameObject.SendMessage("OnMeetScenceInteractItem", _item, SendMessageOptions.DontRequireReceiver);
                 break;
             }
         }

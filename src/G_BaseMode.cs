@@ -12,7 +12,7 @@ public class G_BaseMode : FSMState<GameFlow>
 	/// so a box with a modelId outside 0..2 reuses the previous pick.
 	/// </summary>
 	public static string boxEffectName;
-	public static string boxModeName;
+	public static string boxModelName;
 	protected Vector3 startPos = Vector3.zero;
 
 	public float totalDistance;
@@ -122,21 +122,21 @@ public class G_BaseMode : FSMState<GameFlow>
 		case GameCommon.InteractItemType.Box:
 			if (item.InnerData.modelId == 0)
 			{
-				G_BaseMode.boxModeName = "TreasureBox_Energy_hong";
+				G_BaseMode.boxModelName = "TreasureBox_Energy_hong";
 			}
 			else if (item.InnerData.modelId == 1)
 			{
-				G_BaseMode.boxModeName = "TreasureBox_Energy_lan";
+				G_BaseMode.boxModelName = "TreasureBox_Energy_lan";
 			}
 			else if (item.InnerData.modelId == 2)
 			{
-				G_BaseMode.boxModeName = "TreasureBox_Energy_zi";
+				G_BaseMode.boxModelName = "TreasureBox_Energy_zi";
 			}
 			Vector3 position = item.transform.position;
 			// The box model effect is placed 0.5 above and 1.5 ahead of the box; it is not
 			// scheduled for destruction here, unlike the burst effects below.
 			Vector3 effectPosition = new Vector3(position.x, position.y + 0.5f, position.z + 1.5f);
-			EffectAssetManager.CreateEffect(G_BaseMode.boxModeName, effectPosition, delegate(GameObject o)
+			EffectAssetManager.CreateEffect(G_BaseMode.boxModelName, effectPosition, delegate(GameObject o)
 			{
 			});
 			break;

@@ -9,8 +9,8 @@ public class GameFlow : FSMOwner<GameFlow> {
     public static GameFlow Instance = null;
 
 
-    private static int coin;
-    private static bool IsCucces;
+    private static int payType;
+    private static bool IsSuccess;
     private static int pPayNum;
     private static bool IsPay;
     private static int fromId;
@@ -438,9 +438,9 @@ public class GameFlow : FSMOwner<GameFlow> {
     }
     public static bool Pay(int PayType, int PayNum, int Fid)
     {
-        coin= PayType;
+        payType= PayType;
         pPayNum = PayNum;
-        IsCucces = false;
+        IsSuccess = false;
         IsPay = false;
         fromId = Fid;
         if (PayType==1)
@@ -448,7 +448,7 @@ public class GameFlow : FSMOwner<GameFlow> {
             if (SaveDataManager.CoinCount >= PayNum)
             {
                 SaveDataManager.CoinCount -= PayNum;
-                IsCucces = true;
+                IsSuccess = true;
                 UIManager.UIEventNotify(UIEventType.UpdataCoinData, true);
                 UIManager.Instance.CloseUI("UI_TipFrame");
             }
@@ -473,7 +473,7 @@ public class GameFlow : FSMOwner<GameFlow> {
             if (SaveDataManager.DiamondCount >= PayNum)
             {
                 SaveDataManager.DiamondCount -= PayNum;
-                IsCucces = true;
+                IsSuccess = true;
                 UIManager.UIEventNotify(UIEventType.UpdataCoinData, true);
                 UIManager.Instance.CloseUI("UI_TipFrame");
             }
@@ -498,7 +498,7 @@ public class GameFlow : FSMOwner<GameFlow> {
             if (SaveDataManager.CollectPetchip >= PayNum)
             {
                 SaveDataManager.CollectPetchip -= PayNum;
-                IsCucces = true;
+                IsSuccess = true;
                 UIManager.UIEventNotify(UIEventType.UpdataCoinData, true);
             }
             else
@@ -507,23 +507,23 @@ public class GameFlow : FSMOwner<GameFlow> {
             }
         }
 
-        return IsCucces;
+        return IsSuccess;
     }
 
     public static void UpdateCoin(int result)
     {
         if (result == 0)
         {
-            if (coin == 1)
+            if (payType == 1)
             {
                 SaveDataManager.CoinCount += 120000 - pPayNum;
             }
-            else if(coin == 2)
+            else if(payType == 2)
             {
                 SaveDataManager.DiamondCount += 580 - pPayNum;
             }
             SaveDataManager.Recharge += 29;
-            IsCucces = true;
+            IsSuccess = true;
             UIManager.UIEventNotify(UIEventType.UpdataCoinData, true);
             if (fromId == 0)
             {
@@ -548,15 +548,15 @@ public class GameFlow : FSMOwner<GameFlow> {
     {
         if (result == 0)
         {
-            if (coin == 1)
+            if (payType == 1)
             {
                 SaveDataManager.CoinCount -= pPayNum;
             }
-            else if (coin == 2)
+            else if (payType == 2)
             {
                 SaveDataManager.DiamondCount -= pPayNum;
             }
-            IsCucces = true;
+            IsSuccess = true;
             UIManager.UIEventNotify(UIEventType.UpdataCoinData, true);
             if (fromId == 0)
             {

@@ -105,7 +105,7 @@ public class RelayControl : MonoBehaviour
         }
         else
         {
-            bool isChangeX = false;
+            bool foundLanding = false;
 
             // 向下发射射线找落地点，射线起点在正前方，判断可以落脚的物体
             for (int i = 0; i < 2000 / 50; ++i)
@@ -124,7 +124,7 @@ public class RelayControl : MonoBehaviour
                         continue;
 
                     // Marks success so the fallback search with x reset to 0 is skipped.
-                    isChangeX = true;
+                    foundLanding = true;
                     // Lifted 0.1 so the runner does not start inside the surface.
                     revivePos = hit.point + Vector3.up * 0.1f;
                     StartCoroutine("SetPlayerPosition");
@@ -133,7 +133,7 @@ public class RelayControl : MonoBehaviour
             }  
             
             // 正后方没有，落脚点只能改变X
-            if (isChangeX)
+            if (foundLanding)
             {
                 return;
             }
@@ -155,13 +155,13 @@ public class RelayControl : MonoBehaviour
                             )
                             continue;
 
-                        isChangeX = true;
+                        foundLanding = true;
                         revivePos = hit.point + Vector3.up * 0.1f;
                         StartCoroutine("SetPlayerPosition");
                         break;
                     }
                 }
-                if (!isChangeX)
+                if (!foundLanding)
                 {
                     revivePos = getDeadPos;
                     StartCoroutine("SetPlayerPosition");

@@ -137,13 +137,13 @@ public class ScenceInteractItem : MonoBehaviour
         }
 
         //销毁ScenceInteractItem除外的脚本
-        var gos = gameObject.GetComponents<Component>();
-        foreach (var go in gos)
+        var components = gameObject.GetComponents<Component>();
+        foreach (var component in components)
         {
             // Only this script and the Transform survive; colliders and control scripts from the
             // old type are removed.
-            if (go.GetType() == typeof(ScenceInteractItem) || go.GetType() == typeof(Transform)) continue;
-            UnityEngine.Object.DestroyImmediate(go);
+            if (component.GetType() == typeof(ScenceInteractItem) || component.GetType() == typeof(Transform)) continue;
+            UnityEngine.Object.DestroyImmediate(component);
         }
 
         //新建物体添加到ScenceInteractItem

@@ -27,7 +27,7 @@ public class ScenceInteractObjectManager : MonoBehaviour
     private Transform mTrans;
     private int backMax = 10;
 
-    public Transform cachedTransform
+    public Transform playerTransform
     {
         get
         {
@@ -78,7 +78,7 @@ public class ScenceInteractObjectManager : MonoBehaviour
             ScenceInteractItem item = readyQueue.Peek();
             // Only the head item is checked, one per frame; the queue is in file order, so items
             // behind an unready head wait.
-            if (item.worldPos.z - cachedTransform.position.z < forwardMax)
+            if (item.worldPos.z - playerTransform.position.z < forwardMax)
             {
                 // DoLoad moves the item from readyQueue to doneQueue itself.
                 item.DoLoad();  //创建物体资源
@@ -93,7 +93,7 @@ public class ScenceInteractObjectManager : MonoBehaviour
             {
                 doneQueue.Dequeue();
             }
-            else if (cachedTransform.position.z - item.worldPos.z > backMax)
+            else if (playerTransform.position.z - item.worldPos.z > backMax)
             {
                 Destroy(item.gameObject);
                 doneQueue.Dequeue();

@@ -69,11 +69,11 @@ public class UI_LoadingStart : UIBase
         }
     }
 
-    void OnEvent(UIEventType eventType, object parma)
+    void OnEvent(UIEventType eventType, object param)
     {
         if (eventType == UIEventType.UIProgress)
         {
-            this.percent = (float)parma;
+            this.percent = (float)param;
             LoadingBar.value = this.percent;
             Debuger.Log(LoadingBar.value + string.Empty + percent);
 

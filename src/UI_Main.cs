@@ -79,21 +79,21 @@ public class UI_Main : UIBase
         base.Dispose();
     }
 
-    void OnEvent(UIEventType eventType, object parma)
+    void OnEvent(UIEventType eventType, object param)
     {
         if (eventType == UIEventType.ShowPoints)
         {
             // The score label never goes down: a lower incoming value is ignored. The label must
             // hold an integer, which OnShow sets to "0".
-            if (int.Parse(_pointsLabel.text) > int.Parse(parma.ToString()))
+            if (int.Parse(_pointsLabel.text) > int.Parse(param.ToString()))
             {
                 return;
             }
-            _pointsLabel.text = string.Format("{0:0}", parma);
+            _pointsLabel.text = string.Format("{0:0}", param);
         }
         else if (eventType == UIEventType.ShowDisctance)
         {
-            _distanceLabel.text = string.Format("{0:0}", parma);
+            _distanceLabel.text = string.Format("{0:0}", param);
 
             // Each distance update also pushes the current score, so the score refreshes at the
             // distance rate.
@@ -102,11 +102,11 @@ public class UI_Main : UIBase
         }
         else if (eventType == UIEventType.ShowFPS)
         {
-            _fpsLabel.text = string.Format("FPS:{0:0}", parma);
+            _fpsLabel.text = string.Format("FPS:{0:0}", param);
         }
         else if (eventType == UIEventType.ShowMainTips)
         {
-            _tipsLabel.text = parma.ToString();
+            _tipsLabel.text = param.ToString();
         }
         else if (eventType == UIEventType.ShowSkillTransform)
         {
@@ -115,7 +115,7 @@ public class UI_Main : UIBase
             CancelInvoke("OnCoolDown");
             _startCoolDown = false;
             _elapseTime = 0;
-            _cdTime = getCDTimeByRoleID(int.Parse(parma.ToString()));
+            _cdTime = getCDTimeByRoleID(int.Parse(param.ToString()));
 
             _transformBgSp.spriteName = "UI_Menu_Tranform";
 
@@ -129,7 +129,7 @@ public class UI_Main : UIBase
             CancelInvoke("OnCoolDown");
             _startCoolDown = false;
             _elapseTime = 0;
-            _cdTime = getCDTimeByRoleID(int.Parse(parma.ToString()));
+            _cdTime = getCDTimeByRoleID(int.Parse(param.ToString()));
 
             _transformBgSp.spriteName = "UI_Menu_Ivicible";
 
@@ -166,7 +166,7 @@ public class UI_Main : UIBase
         else if (eventType == UIEventType.ShowPauseBtn)
         {
             // A value of 0 hides the pause button; any other integer shows it.
-            if (int.Parse(parma.ToString()) == 0)
+            if (int.Parse(param.ToString()) == 0)
             {
                 _pauseButton.active = false;
             }
@@ -177,15 +177,15 @@ public class UI_Main : UIBase
         }
         else if (eventType == UIEventType.ShowGameTip)
         {
-            if (parma.ToString() == "EnergyUp")
+            if (param.ToString() == "EnergyUp")
             {
                 PlayGameTip("UI_Main_EnergyUp");
             }
-            else if (parma.ToString() == "Magnet")
+            else if (param.ToString() == "Magnet")
             {
                 PlayGameTip("UI_Main_Magnet");
             }
-            else if (parma.ToString() == "Shield")
+            else if (param.ToString() == "Shield")
             {
                 PlayGameTip("UI_Main_Sheild");
             }

@@ -29,7 +29,7 @@ public class UI_SelFit : UIBase
 
     private int FitFlag = 0;
     
-    private int FitProssFlag = 0;
+    private int FitProcessFlag = 0;
     private int FitPlayFlag = 0;
     private int FitEnterPlay = 0;
 
@@ -48,7 +48,7 @@ public class UI_SelFit : UIBase
         UIManager.RegisterUIEventHander(UIEventType.ZZGBuy, OnEvent);
     }
 
-    private void OnEvent(UIEventType eventType, object parma)
+    private void OnEvent(UIEventType eventType, object param)
     {
         // Both purchase events retry Fit(), so a bought bundle moves straight into the merge once
         // every check passes.
@@ -131,8 +131,8 @@ public class UI_SelFit : UIBase
 			UIManager.Instance.ShowUI("UI_Menu");
 		} else if (clickedObj.name == "UI_SelRole_Play") {
             // The guard stops a repeated tap from starting a second preview while one is playing.
-            if (FitProssFlag == 0) {
-                FitProssFlag = 1;
+            if (FitProcessFlag == 0) {
+                FitProcessFlag = 1;
                 initRoleFit();
             }
 		}
@@ -157,14 +157,14 @@ public class UI_SelFit : UIBase
 
         // FitPlayFlag is 2 only when Fit() started the merge after all ownership checks passed.
         // Only then is the combined result kept and the merged model shown. Any other value means
-        // the automatic preview played, so FitProssFlag stays 1 and initRoleFit shows the buttons
+        // the automatic preview played, so FitProcessFlag stays 1 and initRoleFit shows the buttons
         // instead.
         if (FitPlayFlag == 2)
         {
 
             UI_Menu_PreShow.Instance.RoleTransformFit(0);
             FitFlag = 1;
-            FitProssFlag = 0;
+            FitProcessFlag = 0;
             FitPlayFlag = 0;
            SaveDataManager.setRoleLevel(101, 1);
             SaveDataManager.Gift_Fit_Status = 1;
@@ -172,7 +172,7 @@ public class UI_SelFit : UIBase
         }
         else
         {
-            FitProssFlag = 1;
+            FitProcessFlag = 1;
         }
 
         initRoleFit();
@@ -180,7 +180,7 @@ public class UI_SelFit : UIBase
 
     public void Fit()
     {
-		bool IsKey = true;
+		bool canFit = true;
 		// The checks run in order: role 1 at max level, role 2 owned, then role 2 at max level.
 		// The first one that fails opens its own gift and stops the merge, so only one offer
 		// appears per click.
@@ -188,25 +188,25 @@ public class UI_SelFit : UIBase
 			PayFlag = 1;
 			        JavaCommunication.Instance.OnTDEvent("合体礼包接受度", "拥有合体机器人", "合体弹出满级兔购买");
 			UI_Gift.Show ("BBTUpLevel");
-			IsKey = false;
+			canFit = false;
 		} else if (SaveDataManager.getRoleLevel (2) <= 0) {
 			PayFlag = 1;
 			UI_Gift.Show ("ZZGBuy");
-			IsKey = false;
+			canFit = false;
 		} else if (SaveDataManager.getRoleLevel (2) < RoleAssetmanager.Instance.GetLevelUpper (2)) {
 			PayFlag = 1;
 			UI_Gift.Show ("ZZGUpLevel");
-			IsKey = false;
+			canFit = false;
 		}
-		if (IsKey == true) {
-			// FitProssFlag blocks a second merge while the animation coroutines are still running.
-			if (FitFlag == 0 && FitProssFlag == 0) {
+		if (canFit == true) {
+			// FitProcessFlag blocks a second merge while the animation coroutines are still running.
+			if (FitFlag == 0 && FitProcessFlag == 0) {
 				SaveDataManager.setRoleLevel (101, 1);
 				SaveDataManager.Gift_Fit_Status = 1;
-				FitProssFlag = 1;
+				FitProcessFlag = 1;
 				FitPlayFlag = 2;
 				playFit ();
-			} else if (FitProssFlag == 0) {
+			} else if (FitProcessFlag == 0) {
 				UI_Menu_PreShow.Instance.DesCurrentRoleFitObject ();
 
 				initRoleFit ();
@@ -223,7 +223,7 @@ public class UI_SelFit : UIBase
         // The UI object is reused between openings, so all state flags are reset here. Otherwise a
         // half-finished merge from the last visit would block this one.
         FitFlag = 0;
-        FitProssFlag = 0;
+        FitProcessFlag = 0;
         FitPlayFlag = 0;
         FitEnterPlay = 0;
         PayFlag = 0;
@@ -281,7 +281,7 @@ public class UI_SelFit : UIBase
         {
             FitFlag = 0;
 
-            FitProssFlag = 0;
+            FitProcessFlag = 0;
 
             UI_Menu_PreShow.Instance.RoleFit(1, 1);
             UI_Menu_PreShow.Instance.RoleFit(2, 2);
@@ -357,7 +357,7 @@ public class UI_SelFit : UIBase
 
     private void playFit()
     {
-        FitProssFlag = 1;
+        FitProcessFlag = 1;
 
         UI_Menu_Preview.isScale = true;
 		AudioController.Instance.Play(SoundID.Role_Change,101);
