@@ -197,8 +197,7 @@ public class G_BaseMode : FSMState<GameFlow>
 		GameFlow.Instance.OneTurnData.monsters++;
 		PathMoveControl.FlyOff(item.gameObject, true);
 		ScenceInteractItem scenceInteractItem = ScenceInteractObjectManager.Instance.CreatItem(GameCommon.InteractItemType.Coin_Gold, item.gameObject.transform.position, -1);
-		FlyObjControl flyObjControl = scenceInteractItem.gameObject.AddComponent<FlyObjControl>();
-		flyObjControl.FlyCoinMove(this.pb.gameObject.transform, 0.1f);
+		scenceInteractItem.gameObject.AddComponent<FlyObjControl>().FlyCoinMove(this.pb.gameObject.transform, 0.1f);
 		GlobalEvent.NotifyTaskChanged(GameCommon.TaskData.eTaskConditionType.Task_Monster, 1);
 		int score = RewardAssetManager.Instance.CurrentScore();
 		UIManager.UIEventNotify(UIEventType.ShowPoints, score);
@@ -369,8 +368,7 @@ public class G_BaseMode : FSMState<GameFlow>
 			GameCommon.IIParam_Move travelParam = item.InnerData.GetParam<GameCommon.IIParam_Move>();
 			if (travelParam != null)
 			{
-				TransformFlyControl transformFlyControl = this.pb.gameObject.AddComponent<TransformFlyControl>();
-				transformFlyControl.MoveInWorldSpace(travelParam.costTime, Helper.ToWorldPoints(item.transform, Helper.ToUnityVector3List(travelParam.points)), delegate()
+				this.pb.gameObject.AddComponent<TransformFlyControl>().MoveInWorldSpace(travelParam.costTime, Helper.ToWorldPoints(item.transform, Helper.ToUnityVector3List(travelParam.points)), delegate()
 				{
 					this.invincible = false;
 				});
@@ -476,14 +474,12 @@ public class G_BaseMode : FSMState<GameFlow>
 			{
 				"Shield"
 			});
-			ShieldControl shieldControl = this.pb.gameObject.AddComponent<ShieldControl>();
-			shieldControl.ControlType = GameCommon.InteractItemType.Eat_Shield_Small;
+			this.pb.gameObject.AddComponent<ShieldControl>().ControlType = GameCommon.InteractItemType.Eat_Shield_Small;
 			UnityEngine.Object.Destroy(item.gameObject);
 		}
 		else if (item.InnerData.type == GameCommon.InteractItemType.Eat_Shield_Big)
 		{
-			ShieldControl bigShieldControl = this.pb.gameObject.AddComponent<ShieldControl>();
-			bigShieldControl.ControlType = GameCommon.InteractItemType.Eat_Shield_Big;
+			this.pb.gameObject.AddComponent<ShieldControl>().ControlType = GameCommon.InteractItemType.Eat_Shield_Big;
 			GlobalEvent.NotifyTaskChanged(GameCommon.TaskData.eTaskConditionType.Task_Something_Back, 1);
 			UnityEngine.Object.Destroy(item.gameObject);
 		}

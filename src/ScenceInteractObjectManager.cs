@@ -35,7 +35,7 @@ public class ScenceInteractObjectManager : MonoBehaviour
             {
                 // Cached once; a new local player object after a revive is only picked up if the
                 // cached one compares as destroyed.
-                mTrans = (GameFlow.Instance.LocalPlayerObj).transform;
+                mTrans = GameFlow.Instance.LocalPlayerObj.transform;
             }
             return mTrans;
         }
@@ -265,8 +265,7 @@ public class ScenceInteractObjectManager : MonoBehaviour
     // 根据类型选取列表
     public List<ScenceInteractItem> GetItemsByType(InteractItemType type, SceneRoot root = null)
     {
-        List<ScenceInteractItem> items = new List<ScenceInteractItem>();
-        return items;
+        return new List<ScenceInteractItem>();
     }
 
     // 创建互动对象

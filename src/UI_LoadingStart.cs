@@ -42,7 +42,7 @@ public class UI_LoadingStart : UIBase
         AudioListener listener = gameObject.GetComponent<AudioListener>();
         if (listener)
         {
-            listener.enabled = JavaCommunication.SoundEnable == 1 ? true : false;
+            listener.enabled = JavaCommunication.SoundEnable == 1;
         }
 
         StopCoroutine("OnLoading");

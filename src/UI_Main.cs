@@ -45,9 +45,8 @@ public class UI_Main : UIBase
         UIManager.RegisterUIEventHander(UIEventType.DisableMainSkill, OnEvent);
         UIManager.RegisterUIEventHander(UIEventType.ShowPauseBtn, OnEvent);
         UIManager.RegisterUIEventHander(UIEventType.ShowGameTip, OnEvent);
-        TaskAssetManager.SendCondition subscribe = new TaskAssetManager.SendCondition(GetCondition);
         // Assigning replaces any earlier subscriber, so only this HUD receives task progress.
-        TaskAssetManager.Instance.TaskCondition = subscribe;
+        TaskAssetManager.Instance.TaskCondition = GetCondition;
 
     }
 
@@ -218,7 +217,7 @@ public class UI_Main : UIBase
             // already invincible.
             if (int.Parse(_ProtectCount.text) > 0)
             {
-                if (((GameFlow.Instance.GetState((long)GameState.GameMode_Endless) as G_EndlessMode)).invincible == false)
+                if ((GameFlow.Instance.GetState((long)GameState.GameMode_Endless) as G_EndlessMode).invincible == false)
                 {
                     ShieldControl powerControl = GameFlow.Instance.LocalPlayerObj.AddComponent<ShieldControl>();
                     powerControl.ControlType = GameCommon.InteractItemType.Shield;

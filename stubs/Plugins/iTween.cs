@@ -107,14 +107,14 @@ public class iTween : MonoBehaviour
     {
         running = true;
         startRotation = transform.localRotation;
-        object p = Axes(Vector3.zero);
+        Vector3 amount = Axes(Vector3.zero);
         from = Vector3.zero;
-        to = type == "rotate" ? (Vector3)p * 360f : (Vector3)p;
+        to = type == "rotate" ? amount * 360f : amount;
         if (type == "move")
         {
             from = transform.position;
-            p = args["position"];
-            to = p is Vector3 ? (Vector3)p : Axes(from);
+            object position = args["position"];
+            to = position is Vector3 ? (Vector3)position : Axes(from);
         }
     }
 
